@@ -7,16 +7,10 @@ using UnityEngine.SceneManagement;
 using UnityEngine.Advertisements;
 using CodeStage.AntiCheat.ObscuredTypes;
 using DG.Tweening;
-using DarkTonic.MasterAudio;
-using Spine;
-using Spine.Unity;
 using PathologicalGames;
-using Google2u;
-using BackEnd;
 
 public partial class LobbyManager : ManagerBase
 {
-    private static LobbyManager _instance = null;
 
     public void SetUnitShopPanel(bool _time, bool _refresh = false)
     {

@@ -6,8 +6,6 @@ using UnityEngine.EventSystems;
 using System.Xml.Serialization;
 using UnityEngine.SceneManagement;
 using GooglePlayGames;
-using UnityEngine.Analytics;
-using NiceJson;
 
 public partial class LobbyManager : ManagerBase {
     #region GameObject

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class LobbyManager : ManagerBase
+public partial class LobbyManager : ManagerBase
 {
 	//각종 타입 버튼들 누를 때 2번째 버튼 리스너 생성
 	public void OnButtonDown(GameObject _pGameObject)
@@ -987,6 +987,7 @@ public class LobbyManager : ManagerBase
 				}
 				else
 				{
+					cloudsave = true;
 					OnLoading(true);
 					Singleton<GoogleManager>.Instance.AutoSave();
 				}
@@ -998,6 +999,7 @@ public class LobbyManager : ManagerBase
 				}
 				else
 				{
+					cloudsave = false;
 					OnLoading(true);
 					Singleton<GoogleManager>.Instance.AutoLoad();
 				}

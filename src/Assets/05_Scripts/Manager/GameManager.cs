@@ -98,6 +98,7 @@ public class GameManager : ManagerBase {
 	private string skill2Name;
 	private int skillMaxCount;
 	private float skillGenTime;
+	const int ButtonSound = 0, ClearSound = 4, DefeatSound = 7, WindSound = 0, BoomSound = 1, PoisonSound = 2, LightningSound = 3;	//효과음(02_Effect), 스킬음(03_Skill) 번호
 
 	int getCoin;
 	int getHeart;

@@ -9,6 +9,7 @@ public class Purchaser : MonoBehaviour
     {
         
     }
+    void Awake() { _instance = this; }
     public static Purchaser Instance
     {
         get
