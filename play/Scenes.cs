@@ -72,6 +72,7 @@ namespace Play
             lm.DungeonSlot = Blanks("DungeonSlot", 10);                             // 던전 10개 (DungeonTimePass 0..9)
             lm.UnitPanelStuff = Blanks("UnitPanelStuff", 2);                        // UnitTemplate StuffNum 최대 (2)
             lm.DungeonPopupSkillSlot = Blanks("DungeonPopupSkillSlot", 3);          // BossTemplate SkillCount 최대 (3)
+            for (int i = 0; i < 3; i++) Child(lm.DungeonPopupSkillSlot[i], i.ToString()); // 자식 0 아이콘, 이름 = SkillValue 번호 (OnSkillButton)
             lm.StageUnitSlotImg = Blanks<Image>("StageUnitSlot", 10);               // 분대 10칸
             lm.DungeonPopupUnitImage = Blanks<Image>("DungeonPopupUnit", 10);
             lm.StageGroupButton = Blanks<Image>("StageGroupButton", 3);             // 분대 A/B/C

@@ -294,9 +294,9 @@ public partial class LobbyManager : ManagerBase
 			break;
 		case "hardstage_btn": //하드 스테이지 버튼
 			isHardStage = true;
-			if ((int)myChar.hardStage / 30 == 4)
+			if ((int)myChar.hardStage / 30 == 2)
 			{
-				stageGrade = 3;
+				stageGrade = 1;
 			}
 			else
 			{
