@@ -350,6 +350,9 @@ public partial class LobbyManager : ManagerBase
                     case 3:
                         PopupCostImage.sprite = ButtonIcon[5];
                         break;
+                    case 4:
+                        PopupCostImage.sprite = ButtonIcon[9];
+                        break;
                 }
                 PopupCostText.text = _cost.ToString();
                 myChar.GetUnitIcon(PopupIconImage, UnitData.Index, UnitData.Path);

@@ -58,8 +58,10 @@ public class UnitShopSlot : MonoBehaviour
                 if (MyObject.myChar.money >= grade * 500)
                 {
                     MyObject.myChar.Grade4Lv[(UnitData.GradeNum) - 1] = 1;
+                    MyObject.myChar.Grade4Count[(UnitData.GradeNum) - 1]++;
                     MyObject.myChar.money -= grade * 500;
                     MyObject.myChar.SaveGrade4Lv(UnitData.GradeNum - 1);
+                    MyObject.myChar.SaveGrade4Count(UnitData.GradeNum - 1);
                     MyObject.myChar.SaveMoney();
                     isBuy = true;
                     LobbyManager.Instance.PlayEffectSound(3, 0.7f);
@@ -74,8 +76,10 @@ public class UnitShopSlot : MonoBehaviour
                 if (MyObject.myChar.heart >= grade * 30)
                 {
                     MyObject.myChar.Grade5Lv[(UnitData.GradeNum) - 1] = 1;
+                    MyObject.myChar.Grade5Count[(UnitData.GradeNum) - 1]++;
                     MyObject.myChar.heart -= grade * 30;
                     MyObject.myChar.SaveGrade5Lv(UnitData.GradeNum - 1);
+                    MyObject.myChar.SaveGrade5Count(UnitData.GradeNum - 1);
                     MyObject.myChar.SaveHeart();
                     isBuy = true;
                     LobbyManager.Instance.PlayEffectSound(3, 0.7f);
@@ -90,8 +94,10 @@ public class UnitShopSlot : MonoBehaviour
                 if (MyObject.myChar.heart >= grade * 30)
                 {
                     MyObject.myChar.Grade6Lv[(UnitData.GradeNum) - 1] = 1;
+                    MyObject.myChar.Grade6Count[(UnitData.GradeNum) - 1]++;
                     MyObject.myChar.heart -= grade * 30;
                     MyObject.myChar.SaveGrade6Lv(UnitData.GradeNum - 1);
+                    MyObject.myChar.SaveGrade6Count(UnitData.GradeNum - 1);
                     MyObject.myChar.SaveHeart();
                     isBuy = true;
                     LobbyManager.Instance.PlayEffectSound(3, 0.7f);
