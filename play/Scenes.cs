@@ -207,10 +207,15 @@ namespace Play
             return go.transform;
         }
 
-        /// <summary> 스킬 이펙트: Skill (자기 transform을 풀에 돌려준다), 애니메이터(트리거 = 스킬 이름), 스프라이트 </summary>
+        /// <summary> 스킬 이펙트: Skill (자기 transform을 풀에 돌려준다), 애니메이터(트리거 = 스킬 이름), 스프라이트.
+        /// 마법 유닛의 스킬 애니메이션은 맞히는 순간 'Hit' 이벤트 (Skill.Hit, 마법 데미지); 그 스킬을 쓰는 유닛은 SkillType 1 </summary>
         static Transform SkillPrefab()
         {
-            return Asset("SkillPrefab", typeof(Skill), typeof(Animator), typeof(SpriteRenderer)).transform;
+            GameObject go = Asset("SkillPrefab", typeof(Skill), typeof(Animator), typeof(SpriteRenderer));
+            for (int grade = 1; grade <= 7; grade++)
+                foreach (UnitTemplate t in UnitData().GetGrade(grade))
+                    if (t.Type == 3) go.GetComponent<Animator>().events[t.SkillName] = "Hit";
+            return go.transform;
         }
 
         /// <summary> 몬스터 (풀) / 보스: Monster.Awake가 읽는 자식 0 몸, 1 그림자, 2 기절, 3 타격 위치, 4 데미지 위치, 5 hp 위치 </summary>
@@ -245,19 +250,24 @@ namespace Play
 
         static UnitTemplateMgr unitData;
 
-        /// <summary> 유닛 프리팹: Character, 자식 0 몸(애니메이터 'hit' 이벤트 → CharacterAnimation.Hit), 그 자식 1 다리 애니메이터,
-        /// range (사거리 원 + 트리거 + CharacterRange), 발사 위치; 원거리는 RangePool, 채널링은 번개(laser) </summary>
-        static GameObject UnitPrefab(string _path, string _name)
+        static UnitTemplateMgr UnitData()
         {
-            if (assets.TryGetValue(_path, out GameObject go)) return go;
             if (unitData == null)
             {
                 unitData = new UnitTemplateMgr();
                 unitData.OnDataLoad("01_TextData/UnitTemplate");
             }
+            return unitData;
+        }
+
+        /// <summary> 유닛 프리팹: Character, 자식 0 몸(애니메이터 'hit' 이벤트 → CharacterAnimation.Hit), 그 자식 1 다리 애니메이터,
+        /// range (사거리 원 + 트리거 + CharacterRange), 발사 위치; 원거리는 RangePool, 채널링은 번개(laser) </summary>
+        static GameObject UnitPrefab(string _path, string _name)
+        {
+            if (assets.TryGetValue(_path, out GameObject go)) return go;
             UnitTemplate data = null;
             for (int grade = 1; grade <= 7 && data == null; grade++)
-                foreach (UnitTemplate t in unitData.GetGrade(grade))
+                foreach (UnitTemplate t in UnitData().GetGrade(grade))
                     if (t.Path == _name && _path.Contains(Tribe(t.Index))) { data = t; break; }
             if (data == null) Debug.LogError("play: no UnitTemplate for prefab " + _path);
 

@@ -498,6 +498,7 @@ public class Character : MonoBehaviour {
                 }
                 break;
             case CharacterIndex.Magic:
+                PlaySkill();
                 break;
             case CharacterIndex.channeling:
                 if (UnityEngine.Random.Range(0, 100) < criChance)

@@ -33,7 +33,7 @@ public class Skill : MonoBehaviour
     /// </summary>
     public void Hit()
     {
-        if (Target.activeSelf)
+        if (attached && Target.activeSelf)
             Target.GetComponent<Monster>().BeHit(damage, false, true);
     }
 }
