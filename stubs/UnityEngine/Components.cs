@@ -42,7 +42,6 @@ namespace UnityEngine
         readonly Vector3[] m_Positions = new Vector3[2];
         public void SetColors(Color _start, Color _end) { startColor = _start; endColor = _end; }
         public void SetPosition(int _index, Vector3 _position) { m_Positions[_index] = _position; }
-        public Vector3 GetPosition(int _index) { return m_Positions[_index]; }
     }
 
     public class Animator : Behaviour
@@ -55,7 +54,6 @@ namespace UnityEngine
         static readonly List<Animator> fired = new List<Animator>();
 
         public void SetBool(string _name, bool _value) { m_Bools[_name] = _value; }
-        public bool GetBool(string _name) { return m_Bools.TryGetValue(_name, out bool v) && v; }
         public void SetTrigger(string _name)
         {
             m_Triggers.Add(_name);
@@ -83,7 +81,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1;
-        public bool isPlaying { get; private set; }
+        public bool isPlaying;
         public void Play() { isPlaying = true; }
         public void Pause() { isPlaying = false; }
     }

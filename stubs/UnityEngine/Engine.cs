@@ -1,6 +1,6 @@
 // Stand-in for the Unity player loop (not Unity API): messages (Awake, OnEnable, Start, Update, OnDisable,
 // OnDestroy, OnTrigger*2D, OnApplicationPause/Quit), coroutines, tweens, Instantiate, Destroy and scene loading.
-// play/ and the tests drive it with Frame()/RunSeconds(), and build prefab assets with Prefab().
+// play/ and the tests drive it with Frame(), and build prefab assets with Prefab().
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -27,11 +27,6 @@ namespace UnityEngine
 
         /// <summary> 씬에 속하지 않는 프리팹 에셋 </summary>
         public static GameObject Prefab(string _name) { return new GameObject(_name, true); }
-
-        public static void RunSeconds(float _seconds)
-        {
-            for (float t = 0; t < _seconds - 1e-4f; t += FrameTime) Frame();
-        }
 
         public static void Frame()
         {

@@ -37,9 +37,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width = 720, height = 1280;
         public static int sleepTimeout;
-        public static void SetResolution(int _width, int _height, bool _fullscreen) { width = _width; height = _height; }
+        public static void SetResolution(int _width, int _height, bool _fullscreen) { }   // 화면 없음
     }
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
@@ -50,7 +49,6 @@ namespace UnityEngine
         public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }   // 이 기계는 인터넷 없음
         public static event Action<string, string, LogType> logMessageReceived;
         public static void OpenURL(string _url) { Debug.Log("OpenURL: " + _url); }
-        public static void Quit() { Debug.Log("Application.Quit"); }
         internal static void Report(string _message, string _stack, LogType _type)
         {
             Console.WriteLine(_type == LogType.Log ? _message : _type + ": " + _message + (_stack == null ? "" : "\n" + _stack));
@@ -61,7 +59,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object _message) { Application.Report(_message + "", null, LogType.Log); }
-        public static void LogWarning(object _message) { Application.Report(_message + "", null, LogType.Warning); }
         public static void LogError(object _message) { Application.Report(_message + "", null, LogType.Error); }
         public static void LogException(Exception _e) { Application.Report(_e.GetType().Name + ": " + _e.Message, _e.StackTrace, LogType.Exception); }
     }
@@ -160,8 +157,5 @@ namespace UnityEngine
         public static int GetInt(string _key, int _default = 0) { return Values.TryGetValue(_key, out object v) && v is long l ? (int)l : _default; }
         public static float GetFloat(string _key, float _default = 0) { return Values.TryGetValue(_key, out object v) && (v is double || v is long) ? Convert.ToSingle(v) : _default; }
         public static string GetString(string _key, string _default = "") { return Values.TryGetValue(_key, out object v) && v is string s ? s : _default; }
-        public static bool HasKey(string _key) { return Values.ContainsKey(_key); }
-        public static void DeleteKey(string _key) { Values.Remove(_key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
     }
 }

@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         public float x, y;
         public Vector2(float _x, float _y) { x = _x; y = _y; }
-        public static Vector2 zero { get { return new Vector2(0, 0); } }
         public static Vector2 right { get { return new Vector2(1, 0); } }
         public static Vector2 left { get { return new Vector2(-1, 0); } }
         public static Vector2 up { get { return new Vector2(0, 1); } }
@@ -107,6 +106,5 @@ namespace UnityEngine
         public static void InitState(int _seed) { m_Random = new System.Random(_seed); }
         /// <summary> [min, max) </summary>
         public static int Range(int _min, int _max) { return _max <= _min ? _min : m_Random.Next(_min, _max); }
-        public static float Range(float _min, float _max) { return _min + (float)m_Random.NextDouble() * (_max - _min); }
     }
 }

@@ -73,7 +73,7 @@ namespace UnityEngine.UI
     }
     public class Text : MaskableGraphic { public string text = ""; }
 
-    public class Selectable : UIBehaviour { public bool interactable = true; }
+    public class Selectable : UIBehaviour { }
     public class Button : Selectable
     {
         public class ButtonClickedEvent : Events.UnityEvent { }
