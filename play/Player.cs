@@ -22,6 +22,7 @@ namespace Play
             string line;
             while (!player.Quitted && (line = Console.ReadLine()) != null)
                 player.Run(line);
+            if (!player.Quitted) player.Run("quit");   // 입력이 끝나면 앱을 닫은 것처럼
         }
     }
 

@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using DigitalRuby.LightningBolt;
+using DG.Tweening;
 
 namespace Play
 {
@@ -47,6 +48,9 @@ namespace Play
             go.AddComponent<Purchaser>();
             Manager = lm;
             ButtonSprites(lm);
+            AlarmPopup(lm);
+            GameObject dungeonIn = new GameObject("dungeonin_btn");           // 던전 입장: OnDungeonInButton (자기 자신)
+            dungeonIn.AddComponent<Button>().onClick.AddListener(() => lm.OnDungeonInButton(dungeonIn));
 
             // 프리팹
             lm.UnitMenuPrefab = Asset("UnitMenuPrefab", typeof(UnitPrefab));
@@ -100,6 +104,7 @@ namespace Play
             go.AddComponent<SkillManager>();
             Manager = gm;
             ButtonSprites(gm);
+            AlarmPopup(gm);
 
             gm.SkillGauge = Asset("SkillGauge", typeof(Image));
             gm.MapList = Blanks("Map", 2);                               // 0 스테이지 맵, 1 보스 맵
@@ -130,6 +135,13 @@ namespace Play
             _m.StageRedButton = Sprites("StageRedButton", 3);
             _m.StageBlueButton = Sprites("StageBlueButton", 3);
             _m.SoundIcon = Sprites("SoundIcon", 2);
+        }
+
+        /// <summary> 알림창: 켜질 때마다 DOTween 애니메이션, 끝나면 매니저의 DoTweenTurnOff </summary>
+        static void AlarmPopup(ManagerBase _m)
+        {
+            GameObject go = new GameObject("alarmpopup");
+            go.AddComponent<DOTweenAnimation>().onComplete.AddListener(() => _m.DoTweenTurnOff(go));
         }
 
         static Sprite[] Sprites(string _prefix, int _n)

@@ -30,7 +30,7 @@ public class BattleTests
 
     static string EnterDungeon(Game _g, int _dungeon)
     {
-        return _g.Run("press dungeonmenu_btn", "press " + _dungeon + " OnDungeonButton", "press dungeonin_btn OnDungeonInButton", "frames 3");
+        return _g.Run("press dungeonmenu_btn", "press " + _dungeon + " OnDungeonButton", "press dungeonin_btn", "frames 3");
     }
 
     /// <summary> 조건이 될 때까지 게임 시간 1초씩 (최대 _max초) </summary>
@@ -118,6 +118,15 @@ public class BattleTests
         Assert.Equal(5000f, (float)Game.My.money);                  // RewardValue[1] 4000 골드
         Assert.Equal(20f, (float)Game.My.heart);                    // Reward[0] 2 → 하트 20
         Assert.InRange(PlayerPrefs.GetInt("dungeonTime2", 0), 590, 600);
+
+        g = Start(Enumerable.Repeat(3001, 10).ToArray(), 300);      // "double" (조건 3, 정예 3/1): 요정만
+        g.Run("press dungeonmenu_btn", "press 2 OnDungeonButton", "press double OnDungeonLvButton");
+        float heart = float.Parse(Game.Text("dungeonreward1_txt")), gold = float.Parse(Game.Text("dungeonreward2_txt"));
+        Assert.Contains("[resultpanel] shown", g.Run("press dungeonin_btn", "frames 3", "wait 30"));
+        Assert.Equal(3, Game.My.dungeonCondition);
+        Assert.Equal(1000f + gold, (float)Game.My.money);              // 패널이 보인 보상 그대로
+        Assert.Equal(heart, (float)Game.My.heart);
+        Assert.Equal(gold.ToString(), Game.Text("resultbossreward_txt"));
     }
 
     [Fact]
@@ -172,8 +181,7 @@ public class BattleTests
         Assert.Equal(0, GM.nowSkillCount);
         Assert.True(m.hp < hp || !m.gameObject.activeSelf);
         Assert.True(Monsters.All(x => x.stun));                     // 얼음: 기절
-        GameObject.Find("alarmpopup").SetActive(false);             // 알림을 닫고
-        Assert.Contains("[alarmpopup]", g.Run("frames 1", "press skill1_btn"));  // 다시 부족
+        Assert.Contains("[alarmpopup]", g.Run("press skill1_btn"));  // 다시 부족 (처음 알림은 1초 뒤 닫혔다)
     }
 
     [Fact]

@@ -158,7 +158,7 @@ public class LobbyMenuTests
         g.Run("press tribe OnDungeonLvButton");
         Assert.Equal("중갑족 유닛만", Game.Text("dungeoncondition_txt"));
         Assert.Equal("40", Game.Text("dungeonreward1_txt"));
-        g.Run("press dungeonin_btn OnDungeonInButton", "frames 3");
+        g.Run("press dungeonin_btn", "frames 3");
         Assert.Equal("GameScene", Game.Scene);
         Assert.Equal(GameIndex.Boss, Game.My.gameMode);
         Assert.Equal(2, Game.My.nowStage);
@@ -170,10 +170,12 @@ public class LobbyMenuTests
     {
         var g = new Game(() => { SetI("nowAttackerNum2", 2001); SetI("dungeonTime3", 100); });   // 오크 한 명, 던전 3 쿨타임
         Assert.Contains("\"1:40\"", g.Run("press dungeonmenu_btn", "show DungeonSlot2/7"));
-        Assert.Contains(Alarm("아직 이용할 수 없습니다."), g.Run("press 3 OnDungeonButton", "press dungeonin_btn OnDungeonInButton"));
-        Assert.Contains(Alarm("조건을 만족하지 않습니다."), g.Run("press 2 OnDungeonButton", "press tribe OnDungeonLvButton", "press dungeonin_btn OnDungeonInButton"));
+        Assert.Contains(Alarm("아직 이용할 수 없습니다."), g.Run("press 3 OnDungeonButton", "press dungeonin_btn"));
+        Assert.Contains("alarmpopup: inactive", g.Run("wait 1", "show alarmpopup"));    // 알림은 1초 뒤 닫힌다
+        Assert.Contains(Alarm("아직 이용할 수 없습니다."), g.Run("press dungeonin_btn"));   // 같은 실수, 다시 알림
+        Assert.Contains(Alarm("조건을 만족하지 않습니다."), g.Run("press 2 OnDungeonButton", "press tribe OnDungeonLvButton", "press dungeonin_btn"));
         Assert.Equal("LobbyScene", Game.Scene);
-        g.Run("press 1 OnDungeonButton", "press dungeonin_btn OnDungeonInButton", "frames 3");   // 던전 1 = 무한 모드
+        g.Run("press 1 OnDungeonButton", "press dungeonin_btn", "frames 3");   // 던전 1 = 무한 모드
         Assert.Equal("GameScene", Game.Scene);
         Assert.Equal(GameIndex.infinite, Game.My.gameMode);
     }

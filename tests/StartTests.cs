@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using Xunit;
 
 public class StartTests
@@ -35,5 +37,22 @@ public class StartTests
         Assert.Equal("77", Game.Text("cubic_txt"));
         g.Run("press mixmenu_btn");
         Assert.Equal("42", Game.Text("ticketnum_txt"));
+
+        // 스토어 ($MIXDEFENCE_MARKET 파일)의 버전이 더 새로우면 업데이트 창, no_btn 뒤 터치로 로비
+        try
+        {
+            g = new Game(() =>
+            {
+                string page = Path.Combine(Path.GetTempPath(), "mixdefence-market-" + Guid.NewGuid().ToString("N"));
+                File.WriteAllText(page, "<div itemprop=\"softwareVersion\">1.0.9</div>" + new string(' ', 100));
+                Environment.SetEnvironmentVariable("MIXDEFENCE_MARKET", page);
+            }, false);
+            Assert.Contains("[popuppanel] shown", g.Run("frames 5"));
+            g.Run("press no_btn");
+            Assert.False(Game.Active("popuppanel"));
+            g.Run("tap", "frames 3");
+            Assert.Equal("LobbyScene", Game.Scene);
+        }
+        finally { Environment.SetEnvironmentVariable("MIXDEFENCE_MARKET", null); }
     }
 }

@@ -1,6 +1,8 @@
-// Stand-in for the DOTween plug-in (DG.Tweening): tweens that move over game time (Time.deltaTime) and call OnComplete.
+// Stand-in for the DOTween plug-in (DG.Tweening): tweens that move over game time (Time.deltaTime) and call OnComplete,
+// and the scene's DOTweenAnimation component.
 using System;
 using UnityEngine;
+using UnityEngine.Events;
 
 namespace DG.Tweening
 {
@@ -52,7 +54,7 @@ namespace DG.Tweening
         public static T SetEase<T>(this T _tween, Ease _ease) where T : Tween { _tween.ease = _ease; return _tween; }
         public static T OnComplete<T>(this T _tween, TweenCallback _action) where T : Tween { _tween.onComplete = _action; return _tween; }
 
-        static T Make<T>(UnityEngine.Object _target, float _duration, Action<float> _apply) where T : Tween, new()
+        internal static T Make<T>(UnityEngine.Object _target, float _duration, Action<float> _apply) where T : Tween, new()
         {
             T tween = new T { target = _target, duration = _duration, apply = _apply };
             tween.Start();
@@ -93,5 +95,21 @@ namespace DG.Tweening
             Color from = _r.color;
             return Make<Tweener>(_r, _duration, k => _r.color = Color.Lerp(from, _end, k));
         }
+    }
+
+    /// <summary> 씬의 애니메이션: 켜질 때마다 duration 초 돌고, 끝나면 onComplete (인스펙터의 이벤트) </summary>
+    public class DOTweenAnimation : MonoBehaviour
+    {
+        public float duration = 1;
+        public UnityEvent onComplete = new UnityEvent();
+        Tween m_Tween;
+
+        void OnEnable()
+        {
+            Tween tween = null;
+            tween = m_Tween = TweenExtensions.Make<Tweener>(this, duration, k => { }).OnComplete(() => { if (m_Tween == tween) onComplete.Invoke(); });
+        }
+
+        void OnDisable() { m_Tween = null; }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's runtime services: Time, Input (fed by play), Screen, Application, Debug, WWW,
+// Stand-in for Unity's runtime services: Time, Input (fed by play), Screen, Application, Debug, WWW (the store page: a local file),
 // Resources (files under <bin>/Resources, placeholders for art and sound, prefabs from play) and PlayerPrefs (a file).
 using System;
 using System.Collections.Generic;
@@ -46,7 +46,9 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }   // 이 기계는 인터넷 없음
+        /// <summary> 스토어 페이지 대신 읽는 파일 ($MIXDEFENCE_MARKET); 없으면 인터넷 없음 </summary>
+        internal static string Market { get { string f = Environment.GetEnvironmentVariable("MIXDEFENCE_MARKET"); return string.IsNullOrEmpty(f) ? null : f; } }
+        public static NetworkReachability internetReachability { get { return Market == null ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; } }
         public static event Action<string, string, LogType> logMessageReceived;
         public static void OpenURL(string _url) { Debug.Log("OpenURL: " + _url); }
         internal static void Report(string _message, string _stack, LogType _type)
@@ -63,12 +65,12 @@ namespace UnityEngine
         public static void LogException(Exception _e) { Application.Report(_e.GetType().Name + ": " + _e.Message, _e.StackTrace, LogType.Exception); }
     }
 
-    /// <summary> 인터넷이 없으므로 빈 응답 </summary>
+    /// <summary> 어느 주소든 $MIXDEFENCE_MARKET 파일의 글 (없으면 빈 응답) </summary>
     public class WWW
     {
         public readonly string url;
         public WWW(string _url) { url = _url; }
-        public string text { get { return ""; } }
+        public string text { get { return Application.Market == null ? "" : File.ReadAllText(Application.Market); } }
     }
 
     public class TextAsset : Object { public string text { get; internal set; } }

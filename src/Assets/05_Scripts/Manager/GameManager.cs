@@ -880,6 +880,7 @@ public class GameManager : ManagerBase {
 				if (myChar.gameMode == GameIndex.Boss) {
 					switch (myChar.dungeonCondition) {
 					case 0:
+					case 3:
 						ResultBossText.text = GetMoney (BossData.RewardValue [1]).ToString ();
 						ResultCouponText.text = BossData.RewardValue [0].ToString ();
 						myChar.money += GetMoney (BossData.RewardValue [1]);
