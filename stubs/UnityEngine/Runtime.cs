@@ -65,12 +65,12 @@ namespace UnityEngine
         public static void LogException(Exception _e) { Application.Report(_e.GetType().Name + ": " + _e.Message, _e.StackTrace, LogType.Exception); }
     }
 
-    /// <summary> 어느 주소든 $MIXDEFENCE_MARKET 파일의 글 (없으면 빈 응답) </summary>
+    /// <summary> 어느 주소든 $MIXDEFENCE_MARKET 파일의 글, 만들 때 한 번 읽는다 (없으면 빈 응답) </summary>
     public class WWW
     {
         public readonly string url;
-        public WWW(string _url) { url = _url; }
-        public string text { get { return Application.Market == null ? "" : File.ReadAllText(Application.Market); } }
+        public string text { get; }
+        public WWW(string _url) { url = _url; text = Application.Market == null ? "" : File.ReadAllText(Application.Market); }
     }
 
     public class TextAsset : Object { public string text { get; internal set; } }
