@@ -119,7 +119,10 @@ public class BattleTests
         Assert.Equal(20f, (float)Game.My.heart);                    // Reward[0] 2 → 하트 20
         Assert.InRange(PlayerPrefs.GetInt("dungeonTime2", 0), 590, 600);
 
-        g = Start(Enumerable.Repeat(3001, 10).ToArray(), 300);      // "double" (조건 3, 정예 3/1): 요정만
+        g = Start(new[] { 3001 });                                  // "double" (조건 3, 정예 3/1): 3성 이하 중갑족(1)만
+        g.Run("press dungeonmenu_btn", "press 2 OnDungeonButton", "press double OnDungeonLvButton");
+        Assert.Contains("[alarmpopup] 조건을 만족하지 않습니다.", g.Run("press dungeonin_btn"));   // 요정(3) 1성은 안 된다
+        g = Start(Enumerable.Repeat(1002, 10).ToArray(), 300);
         g.Run("press dungeonmenu_btn", "press 2 OnDungeonButton", "press double OnDungeonLvButton");
         float heart = float.Parse(Game.Text("dungeonreward1_txt")), gold = float.Parse(Game.Text("dungeonreward2_txt"));
         Assert.Contains("[resultpanel] shown", g.Run("press dungeonin_btn", "frames 3", "wait 30"));
@@ -135,7 +138,11 @@ public class BattleTests
         var g = Start(new[] { 1007 });
         EnterDungeon(g, 1);
         Assert.Equal("무한모드", Game.Text("stage_txt"));
-        g.Run("wait 20");
+        g.Run("wait 4");                                              // 첫 생성 직후: GenPos2의 몬스터는 뒤집혀 왼쪽으로
+        Monster left = Monsters.Single(m => m.transform.position.y < 0);
+        Assert.Equal((WayIndex.left, -1f), (left.monsterWay, left.transform.localScale.x));
+        Assert.Equal(-0.85f, left.transform.position.y, 3);          // 오른쪽, 아래로 한 걸음씩 나가지 않는다
+        g.Run("wait 16");
         Assert.True(KillCount > 0);
         Assert.Equal(KillCount.ToString(), Game.Text("time_txt"));    // 아래 칸에 잡은 수
         Assert.NotEqual("30", Game.Text("infinitehp_txt"));           // 체력이 오른다
@@ -292,6 +299,18 @@ public class BattleTests
         m.BeHit(30);
         Assert.False(m.gameObject.activeSelf);                     // hp 0 이하: 풀로 돌아가고 CheckEnd
         Assert.True(KillCount > 0);
+
+        // 체력바: 2초 동안 맞지 않으면 풀로, 그 뒤에 약점 공격(체력바를 새로 받지 않는다)에 죽어도 다른 몬스터가 받은 체력바는 그대로
+        g = Start(new[] { 1001 });
+        EnterStage(g, 1);
+        g.Run("press all_btn", "tap 0 1.5", "wait 12");             // 아무도 못 잡는 자리, 몬스터 11마리 넘게
+        Monster a = Monsters[0];
+        a.BeHit(1, false, true);
+        g.Run("wait 2.2");
+        Monster[] others = Monsters.Where(o => o != a).ToArray();
+        foreach (Monster o in others) o.BeHit(1, false, true);      // 풀의 체력바 10개를 다 쓴다 (a가 돌려준 것까지)
+        a.BeWeakHit(100);
+        Assert.True(others.All(o => o.HpbarImage.gameObject.activeSelf));
     }
 
     [Fact]
@@ -303,6 +322,14 @@ public class BattleTests
         Assert.Equal(0.9f, GM.decreaseArmorValue[0], 3);
         Monster m = Monsters.First();
         Assert.Equal(0.1f, m.nowdef, 3);                            // def 1 - 0.9
+        var hard = Start(new[] { 1001 }, 5);                        // 하드 (1001: def 1)도 같다
+        EnterStage(hard, 1, true);
+        hard.Run("wait 4");
+        Assert.Equal(0.1f, Monsters.First().nowdef, 3);
+        g = Start(new[] { 1001 }, 5, () => SecurityPlayerPrefs.SetInt("stage", 30));
+        EnterStage(g, 31);
+        g.Run("wait 4");
+        m = Monsters.First();
 
         m.Slow(0, 5, true);  Assert.Equal(0.7f, m.nowSpeed, 3);     // speed 1.2 - 0.5
         m.Slow(1, 9, true);  Assert.Equal(0.3f, m.nowSpeed, 3);     // 0.3 아래로는 내려가지 않음
@@ -316,6 +343,17 @@ public class BattleTests
         g.Run("wait 0.5");
         Assert.False(m.stun);
         Assert.NotEqual(at, m.transform.position);
+
+        // 광폭화 (오크전사 레벨 10, 오크 공격속도 업그레이드 5): 끝나면 처음의 공격속도와 모션 속도로
+        g = Start(new[] { 2002 }, 10, () => SecurityPlayerPrefs.SetInt("orcUpgrade3", 5));
+        EnterStage(g, 1);
+        Character c = Units[0];
+        Animator motion = c.transform.GetChild(0).GetComponent<Animator>();
+        (float, float) normal = (c.attackSpeed, motion.speed);
+        WaitFor(g, () => c.isBerserk);
+        Assert.Equal((0.3f, 2f), (c.attackSpeed, motion.speed));
+        WaitFor(g, () => !c.isBerserk);
+        Assert.Equal(normal, (c.attackSpeed, motion.speed));
 
         // 보스 10 (고대신): 방패 20%, 기절 면역 70%, 둔화 면역
         g = Start(new[] { 1001 });
@@ -369,5 +407,16 @@ public class BattleTests
         Assert.Equal(0f, (float)Game.My.heart);
         Assert.Equal(9f, (float)Game.My.coupon);
         Assert.Equal(0, PlayerPrefs.GetInt("hardStage", 0));
+
+        // 하드: 웨이브의 마지막 생성에서 60이 되어도 패배 그대로, 다음 서브스테이지로 가지 않는다
+        g = Start(new[] { 1001 });
+        EnterStage(g, 1, true);
+        GM.monsterCount = 20;                                       // 앞 웨이브에서 남은 20마리
+        g.Run("press all_btn", "tap 0 1.5");
+        WaitFor(g, () => Game.Active("resultpanel"), 90);
+        Assert.Equal(60, GM.monsterCount);
+        g.Run("wait 40");
+        Assert.Equal((StateIndex.TimeOver, 1), (GM.nowState, GM.subStage));
+        Assert.True(Game.Active("defeat_img"));
     }
 }

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Text;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 public class DataTests
@@ -48,7 +50,7 @@ public class DataTests
         new Game(() => Environment.SetEnvironmentVariable("MIXDEFENCE_SAVE", save), false);
         Assert.Equal(played, Snapshot());
 
-        // 나머지 값도 모두 바꿔 각자의 Save 로 저장 (배열은 저장 키가 있는 칸까지)
+        // 나머지 값도 모두 바꿔 각자의 Save 로 저장 (배열은 모든 칸)
         int n = 3;
         MethodInfo[] saves = typeof(MyObject).GetMethods().Where(m => m.Name.StartsWith("Save")).ToArray();
         foreach (FieldInfo f in Kept().Where(f => !f.FieldType.IsArray))
@@ -61,10 +63,8 @@ public class DataTests
             MethodInfo m = saves.Single(s => s.GetParameters().Length == 1 && string.Equals(s.Name, "Save" + f.Name.Replace("Conpon", "Coupon"), StringComparison.OrdinalIgnoreCase));
             for (int i = 0; i < a.Length; i++)
             {
-                object old = a.GetValue(i);
                 a.SetValue(Value(a.GetType().GetElementType(), n++), i);
-                try { m.Invoke(Game.My, new object[] { i }); }
-                catch (TargetInvocationException) { a.SetValue(old, i); break; }   // Grade3~7: 30칸 중 키는 20개
+                m.Invoke(Game.My, new object[] { i });                           // Grade3~7의 21~30칸도 키가 있다
             }
         }
         string changed = Snapshot();
@@ -79,6 +79,19 @@ public class DataTests
         string[] device = { "unitShopTime", "goldAdTime", "heartAdTime", "couponAdTime", "cubicAdTime", "unitShopChange", "x2", "stageTime", "NowData" };
         Func<string, string> cloud = s => string.Join("\n", s.Split('\n').Where(l => !device.Contains(l.Split('=')[0])));
         Assert.Equal(cloud(changed), cloud(Snapshot()));
+
+        // 예전 빌드의 클라우드 (배열이 짧다): 있는 칸만 합치고, 없는 칸은 그대로, 끝까지 합친다
+        JObject older = JObject.Parse(Encoding.Default.GetString(bytes));
+        foreach (JProperty p in older.Properties().Where(p => p.Value is JArray).ToList())
+            p.Value = new JArray(((JArray)p.Value).Take(3));
+        new Game(null, false);
+        GoogleCloud local = GoogleCloud.LoadFromDisk();
+        Game.My.treasureLv[5] = 7;
+        Game.My.eventConnect[0] = !(bool)older["m_eventConnect"][0];
+        local.MergeWith(GoogleCloud.FromBytes(Encoding.Default.GetBytes(older.ToString())));
+        Assert.Equal((int)older["m_treasureLv"][2], Game.My.treasureLv[2]);
+        Assert.Equal(7, Game.My.treasureLv[5]);
+        Assert.Equal((bool)older["m_eventConnect"][0], Game.My.eventConnect[0]);   // 마지막 배열까지
     }
 
     // 데이터의 한 줄과 그 위의 규칙: 등급별 목록(등급 내 번호 순, 상점/도감이 GradeNum-1 로 씀), 조합 재료, 스킬, 건물 효과

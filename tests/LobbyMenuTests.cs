@@ -77,6 +77,9 @@ public class LobbyMenuTests
         g.Run("press SkillPanelSlot0");
         Assert.Equal("전체 공격", Game.Text("skillpanelname_txt"));
         Assert.Equal("공격력의 100%", Game.Text("skillpanelvalue_txt"));
+        g.Run("press skillpanelexit_btn", "press 4 OnBookButton", "press bookbox/0", "press SkillPanelSlot0", "press SkillPanelSlot1");   // 기사의 두 번째 스킬
+        Assert.Equal(new[] { "방어 약화3", "0.5 감소", "적의 방어력을 낮춥니다" },
+            new[] { Game.Text("skillpanelname_txt"), Game.Text("skillpanelvalue_txt"), Game.Text("skillpanelinfo_txt") });
         g.Run("press skillpanelexit_btn", "press dungeonmenu_btn", "press 4 OnDungeonButton", "press 1015 OnSkillButton");  // 해골왕 스킬
         Assert.True(Game.Active("skillpanel"));
         Assert.Equal("보호막", Game.Text("skillpanelname_txt"));

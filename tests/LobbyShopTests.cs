@@ -66,7 +66,7 @@ public class LobbyShopTests
         Assert.Equal(15f, (float)Game.My.heart);
         Assert.False(Game.My.unitShopChange);
         Assert.Equal(1800, Game.My.unitShopTime);
-        Assert.Equal("30:0", Game.Text("shopunittime_txt"));
+        Assert.Equal("30:00", Game.Text("shopunittime_txt"));
         Assert.Equal(6, Game.My.ShopUnitNum.Distinct().Count());
         for (int i = 0; i < 6; i++)
             Assert.Equal(Game.My.UnitDataMgr.GetTemplate((ushort)Game.My.ShopUnitNum[i]).Name, L.Text("UnitShopSlot" + i + "/3"));
@@ -200,7 +200,7 @@ public class LobbyShopTests
         Assert.Equal(2000f, (float)Game.My.money);
         Assert.Equal(900, Game.My.goldAdTime);
         Assert.Equal("보상을 받았습니다.", Game.Text("popup_txt"));
-        Assert.Equal("15:0", Game.Text("goldadtime_txt"));
+        Assert.Equal("15:00", Game.Text("goldadtime_txt"));
 
         g.Run("press no_btn", "press ad_gold");
         Assert.Equal("아직 이용할 수 없습니다.", L.Alarm);                           // 25

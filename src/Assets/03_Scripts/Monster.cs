@@ -81,6 +81,7 @@ public class Monster : MonoBehaviour
             if (hitTime <= 0 && isHp)
             {
                 HpBarPool.Instance.hpPool.Despawn(HpbarImage);
+                HpbarImage = null;
                 isHp = false;
             }
         }
@@ -96,13 +97,13 @@ public class Monster : MonoBehaviour
     private void OnDisable(){
         Character.OnSkill-= BeSkill;
         GameManager.OnBuildSkill-= BeBuildSkill;
+        infiniteLeft=false;
     }
 
     public void Init()
     {
         die = false;
         isHp = false;
-        infiniteLeft=false;
         canMove = true;
         StunSprite.sprite = null;
         switch (MyObject.myChar.gameMode)
@@ -147,9 +148,6 @@ public class Monster : MonoBehaviour
                 yt = 3.7f;
                 yb = -0.85f;
 
-                //방어력감소
-                DecreaseArmor();
-
                 //챕터마다 FinalHp증가
                 float _hpValue = (float)StageData.Hp / 5f;
 
@@ -164,6 +162,9 @@ public class Monster : MonoBehaviour
                 poison = false;
                 nowSpeed = speed;
                 nowdef = def;
+
+                //방어력감소
+                DecreaseArmor();
 
                 break;
 

@@ -373,7 +373,7 @@ public class GoogleCloud {
         mDirty = true;
 
         Debug.Log ("!!!!!!!!Cloud Load UnitUpgrade");
-        for (int i = 0; i < MyObject.myChar.HumanUpgrade.Length; i++) {
+        for (int i = 0; i < MyObject.myChar.HumanUpgrade.Length && i < other.m_humanUpgrade.Length; i++) {
             m_humanUpgrade[i] = other.m_humanUpgrade[i];
             m_elfUpgrade[i] = other.m_elfUpgrade[i];
             m_orcUpgrade[i] = other.m_orcUpgrade[i];
@@ -388,7 +388,7 @@ public class GoogleCloud {
         }
         mDirty = true;
         Debug.Log ("!!!!!!!!Cloud Load UnitUpgrade");
-        for (int i = 0; i < MyObject.myChar.Grade1Count.Length; i++) {
+        for (int i = 0; i < MyObject.myChar.Grade1Count.Length && i < other.m_grade1Count.Length; i++) {
             m_grade1Count[i] = other.m_grade1Count[i];
             m_grade2Count[i] = other.m_grade2Count[i];
             m_grade3Count[i] = other.m_grade3Count[i];
@@ -457,7 +457,7 @@ public class GoogleCloud {
         mDirty = true;
 
         Debug.Log ("!!!!!!!!Cloud Load ShopUnitNum");
-        for (int i = 0; i < MyObject.myChar.ShopUnitNum.Length; i++) {
+        for (int i = 0; i < MyObject.myChar.ShopUnitNum.Length && i < other.m_shopUnitNum.Length; i++) {
             m_shopUnitNum[i] = other.m_shopUnitNum[i];
             MyObject.myChar.ShopUnitNum[i] = m_shopUnitNum[i];
             MyObject.myChar.SaveShopUnitNum (i);
@@ -465,7 +465,7 @@ public class GoogleCloud {
         mDirty = true;
 
         Debug.Log ("!!!!!!!!Cloud Load NowAttackerNum");
-        for (int i = 0; i < MyObject.myChar.nowAttackerNum.Length; i++) {
+        for (int i = 0; i < MyObject.myChar.nowAttackerNum.Length && i < other.m_nowAttackerNum.Length; i++) {
             m_nowAttackerNum[i] = other.m_nowAttackerNum[i];
             MyObject.myChar.nowAttackerNum[i] = m_nowAttackerNum[i];
             MyObject.myChar.SaveNowAttackerNum (i);
@@ -473,7 +473,7 @@ public class GoogleCloud {
         mDirty = true;
 
         Debug.Log ("!!!!!!!!Cloud Load QuestCount");
-        for (int i = 0; i < MyObject.myChar.questCount.Length; i++) {
+        for (int i = 0; i < MyObject.myChar.questCount.Length && i < other.m_questCount.Length; i++) {
             m_questCount[i] = other.m_questCount[i];
             MyObject.myChar.questCount[i] = m_questCount[i];
             MyObject.myChar.SaveQuestCount (i);
@@ -481,7 +481,7 @@ public class GoogleCloud {
         mDirty = true;
 
         Debug.Log ("!!!!!!!!Cloud Load Treasure");
-        for (int i = 0; i < MyObject.myChar.treasureLv.Length; i++) {
+        for (int i = 0; i < MyObject.myChar.treasureLv.Length && i < other.m_treasureLv.Length; i++) {
             m_treasureLv[i] = other.m_treasureLv[i];
             m_treasureNum[i] = other.m_treasureNum[i];
             MyObject.myChar.treasureLv[i] = m_treasureLv[i];
@@ -492,7 +492,7 @@ public class GoogleCloud {
         mDirty = true;
 
         Debug.Log ("!!!!!!!!Cloud Load BuildLv");
-        for (int i = 0; i < MyObject.myChar.buildLv.Length; i++) {
+        for (int i = 0; i < MyObject.myChar.buildLv.Length && i < other.m_buildLv.Length; i++) {
             m_buildLv[i] = other.m_buildLv[i];
             MyObject.myChar.buildLv[i] = m_buildLv[i];
             MyObject.myChar.SaveBuildLv (i);
@@ -500,7 +500,7 @@ public class GoogleCloud {
         mDirty = true;
 
         Debug.Log ("!!!!!!!!Cloud Load NowBuildNum");
-        for (int i = 0; i < MyObject.myChar.nowBuildNum.Length; i++) {
+        for (int i = 0; i < MyObject.myChar.nowBuildNum.Length && i < other.m_nowBuildNum.Length; i++) {
             m_nowBuildNum[i] = other.m_nowBuildNum[i];
             MyObject.myChar.nowBuildNum[i] = m_nowBuildNum[i];
             MyObject.myChar.SaveNowBuildNum (i);
@@ -508,7 +508,7 @@ public class GoogleCloud {
         mDirty = true;
 
         Debug.Log ("!!!!!!!!Cloud Load IsBuyPackage");
-        for (int i = 0; i < MyObject.myChar.isBuyPackage.Length; i++) {
+        for (int i = 0; i < MyObject.myChar.isBuyPackage.Length && i < other.m_isBuyPackage.Length; i++) {
             m_isBuyPackage[i] = other.m_isBuyPackage[i];
             MyObject.myChar.isBuyPackage[i] = m_isBuyPackage[i];
             MyObject.myChar.SaveIsBuyPackage (i);
@@ -528,7 +528,7 @@ public class GoogleCloud {
         mDirty = true;
 
         Debug.Log ("!!!!!!!!Cloud Load useCoupon");
-        for (int i = 0; i < MyObject.myChar.useConpon.Length; i++) {
+        for (int i = 0; i < MyObject.myChar.useConpon.Length && i < other.m_useCoupon.Length; i++) {
             m_useCoupon[i] = other.m_useCoupon[i];
             MyObject.myChar.useConpon[i] = m_useCoupon[i];
             MyObject.myChar.SaveUseCoupon (i);
@@ -542,7 +542,7 @@ public class GoogleCloud {
         mDirty = true;
 
         Debug.Log ("!!!!!!!!Cloud Load GroupBC");
-        for (int i = 0; i < MyObject.myChar.groupB.Length; i++) {
+        for (int i = 0; i < MyObject.myChar.groupB.Length && i < other.m_groupB.Length; i++) {
             m_groupB[i] = other.m_groupB[i];
             m_groupC[i] = other.m_groupC[i];
             MyObject.myChar.groupB[i] = m_groupB[i];
@@ -553,7 +553,7 @@ public class GoogleCloud {
         mDirty = true;
 
         Debug.Log ("!!!!!!!!Cloud Load EventConnect");
-        for (int i = 0; i < MyObject.myChar.eventConnect.Length; i++) {
+        for (int i = 0; i < MyObject.myChar.eventConnect.Length && i < other.m_eventConnect.Length; i++) {
             m_eventConnect[i] = other.m_eventConnect[i];
             MyObject.myChar.eventConnect[i] = m_eventConnect[i];
             MyObject.myChar.SaveEventConnect (i);

@@ -20,7 +20,7 @@ public partial class LobbyManager : ManagerBase
             {
                 if (myChar.unitShopTime > 0)
                 {
-                    ShopUnitRefreshTimeText.text = (myChar.unitShopTime / 60).ToString() + ":" + (myChar.unitShopTime % 60).ToString();
+                    ShopUnitRefreshTimeText.text = (myChar.unitShopTime / 60).ToString() + ":" + (myChar.unitShopTime % 60).ToString("00");
                 }
                 else
                 {
@@ -56,7 +56,7 @@ public partial class LobbyManager : ManagerBase
                 }
                 if (myChar.unitShopTime > 0)
                 {
-                    ShopUnitRefreshTimeText.text = (myChar.unitShopTime / 60).ToString() + ":" + (myChar.unitShopTime % 60).ToString();
+                    ShopUnitRefreshTimeText.text = (myChar.unitShopTime / 60).ToString() + ":" + (myChar.unitShopTime % 60).ToString("00");
                 }
                 else
                 {
@@ -132,7 +132,7 @@ public partial class LobbyManager : ManagerBase
                     }
                 }
 
-                ShopUnitRefreshTimeText.text = (myChar.unitShopTime / 60).ToString() + ":" + (myChar.unitShopTime % 60).ToString();
+                ShopUnitRefreshTimeText.text = (myChar.unitShopTime / 60).ToString() + ":" + (myChar.unitShopTime % 60).ToString("00");
             }
         }
     }
@@ -222,7 +222,7 @@ public partial class LobbyManager : ManagerBase
         {
             if (myChar.stageTime > 0)
             {
-                StageTimeText.text = (myChar.stageTime / 60).ToString() + ":" + (myChar.stageTime % 60).ToString();
+                StageTimeText.text = (myChar.stageTime / 60).ToString() + ":" + (myChar.stageTime % 60).ToString("00");
             }
             else
             {
@@ -240,7 +240,7 @@ public partial class LobbyManager : ManagerBase
                 {
                     if (myChar.goldAdTime > 0)
                     {
-                        GoldAdTimeText.text = (myChar.goldAdTime / 60).ToString() + ":" + (myChar.goldAdTime % 60).ToString();
+                        GoldAdTimeText.text = (myChar.goldAdTime / 60).ToString() + ":" + (myChar.goldAdTime % 60).ToString("00");
                     }
                     else
                     {
@@ -253,7 +253,7 @@ public partial class LobbyManager : ManagerBase
                 {
                     if (myChar.heartAdTime > 0)
                     {
-                        HeartADTimeText.text = (myChar.heartAdTime / 60).ToString() + ":" + (myChar.heartAdTime % 60).ToString();
+                        HeartADTimeText.text = (myChar.heartAdTime / 60).ToString() + ":" + (myChar.heartAdTime % 60).ToString("00");
                     }
                     else
                     {
@@ -266,7 +266,7 @@ public partial class LobbyManager : ManagerBase
                 {
                     if (myChar.couponAdTime > 0)
                     {
-                        CouponAdTimeText.text = (myChar.couponAdTime / 60).ToString() + ":" + (myChar.couponAdTime % 60).ToString();
+                        CouponAdTimeText.text = (myChar.couponAdTime / 60).ToString() + ":" + (myChar.couponAdTime % 60).ToString("00");
                     }
                     else
                     {
@@ -279,7 +279,7 @@ public partial class LobbyManager : ManagerBase
                 {
                     if (myChar.cubicAdTime > 0)
                     {
-                        CubicAdTimeText.text = (myChar.cubicAdTime / 60).ToString() + ":" + (myChar.cubicAdTime % 60).ToString();
+                        CubicAdTimeText.text = (myChar.cubicAdTime / 60).ToString() + ":" + (myChar.cubicAdTime % 60).ToString("00");
                     }
                     else
                     {
@@ -534,16 +534,16 @@ public partial class LobbyManager : ManagerBase
                 UnitData = UnitDataMgr.GetTemplate((ushort)myChar.nowAttackerNum[i]);
 
                 SetSkillValue(UnitData.Skill[0], UnitData.SkillValue[0], UnitData.SkillIncreaseValue[0], UnitData.SkillLv[0], myChar.GetUnitInfo(true, UnitData.Grade, UnitData.GradeNum));
-
-                SkillDisplayValue[0].text = slowValue[0].ToString();
-                SkillDisplayValue[1].text = slowValue[1].ToString();
-                SkillDisplayValue[2].text = slowValue[2].ToString();
-                SkillDisplayValue[3].text = decreaseArmorValue[0].ToString();
-                SkillDisplayValue[4].text = decreaseArmorValue[1].ToString();
-                SkillDisplayValue[5].text = decreaseArmorValue[2].ToString();
-                SkillDisplayValue[6].text = (myChar.treasureLv[11] * 0.2).ToString();
             }
         }
+
+        SkillDisplayValue[0].text = slowValue[0].ToString();
+        SkillDisplayValue[1].text = slowValue[1].ToString();
+        SkillDisplayValue[2].text = slowValue[2].ToString();
+        SkillDisplayValue[3].text = decreaseArmorValue[0].ToString();
+        SkillDisplayValue[4].text = decreaseArmorValue[1].ToString();
+        SkillDisplayValue[5].text = decreaseArmorValue[2].ToString();
+        SkillDisplayValue[6].text = (myChar.treasureLv[11] * 0.2).ToString();
     }
 
     void SetSkillValue(int _skill, int _value, int _increaseValue, int _skillLv, int _unitLv)

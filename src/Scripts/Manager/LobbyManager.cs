@@ -251,6 +251,7 @@ public partial class LobbyManager : ManagerBase
 				UpgradeMenu.SetActive(false);
 				DungeonMenu.SetActive(false);
 				ShopMenu.SetActive(false);
+				QuestMenu.SetActive(false);
 				BuildMenu.SetActive(true);
 				MixMenu.SetActive(false);
 				SettingMenu.SetActive(false);

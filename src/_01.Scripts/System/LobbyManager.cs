@@ -183,7 +183,7 @@ public partial class LobbyManager : ManagerBase
                             {
                                 UnitData = UnitDataMgr.GetTemplate((ushort)myChar.nowAttackerNum[i]);
 
-                                if (UnitData.Species != _one || UnitData.Grade > _two)
+                                if (UnitData.Species != _two || UnitData.Grade > _one)
                                     return true;
                             }
                         }
@@ -195,7 +195,7 @@ public partial class LobbyManager : ManagerBase
                             {
                                 UnitData = UnitDataMgr.GetTemplate((ushort)myChar.groupB[i]);
 
-                                if (UnitData.Species != _one || UnitData.Grade > _two)
+                                if (UnitData.Species != _two || UnitData.Grade > _one)
                                     return true;
                             }
                         }
@@ -207,7 +207,7 @@ public partial class LobbyManager : ManagerBase
                             {
                                 UnitData = UnitDataMgr.GetTemplate((ushort)myChar.groupC[i]);
 
-                                if (UnitData.Species != _one || UnitData.Grade > _two)
+                                if (UnitData.Species != _two || UnitData.Grade > _one)
                                     return true;
                             }
                         }
@@ -887,7 +887,7 @@ public partial class LobbyManager : ManagerBase
             }
         }
 
-        if(_sell)
+        if(_sell && tempGrade < 7)
         {
             UnitPanelSellButton.SetActive(true);
 
@@ -948,7 +948,7 @@ public partial class LobbyManager : ManagerBase
         SkillPanelNameText.text = SkillData.Name;
         SkillPanelValueText.gameObject.SetActive(true);
 
-        if (_slotNum == 1)
+        if (_slotNum == 1 || _slotNum == 2)
         {
             switch (SkillData.Type)
             {
@@ -961,13 +961,13 @@ public partial class LobbyManager : ManagerBase
                     }
                     else if (tempLv > 5)
                     {
-                        SkillPanelValueText.text = _value * 0.1f + UnitData.SkillIncreaseValue[0] * 0.1f * 5 + " 감소(Max)";
+                        SkillPanelValueText.text = _value * 0.1f + UnitData.SkillIncreaseValue[_slotNum - 1] * 0.1f * 5 + " 감소(Max)";
 
                         SkillPanelInfoText.text = SkillData.Info;
                     }
                     else
                     {
-                        SkillPanelValueText.text = _value * 0.1f + UnitData.SkillIncreaseValue[0] * 0.1f * (tempLv - 1) + " 감소";
+                        SkillPanelValueText.text = _value * 0.1f + UnitData.SkillIncreaseValue[_slotNum - 1] * 0.1f * (tempLv - 1) + " 감소";
 
                         SkillPanelInfoText.text = SkillData.Info;
                     }
@@ -1001,13 +1001,13 @@ public partial class LobbyManager : ManagerBase
                     }
                     else if (tempLv > 5)
                     {
-                        SkillPanelValueText.text = _value * 0.1f + UnitData.SkillIncreaseValue[0] * 0.1f * 5 + "초(Max)";
+                        SkillPanelValueText.text = _value * 0.1f + UnitData.SkillIncreaseValue[_slotNum - 1] * 0.1f * 5 + "초(Max)";
 
                         SkillPanelInfoText.text = SkillData.Info + "(" + SkillData.Chance + "%)";
                     }
                     else
                     {
-                        SkillPanelValueText.text = _value * 0.1f + UnitData.SkillIncreaseValue[0] * 0.1f * (tempLv - 1) + "초";
+                        SkillPanelValueText.text = _value * 0.1f + UnitData.SkillIncreaseValue[_slotNum - 1] * 0.1f * (tempLv - 1) + "초";
 
                         SkillPanelInfoText.text = SkillData.Info + "(" + SkillData.Chance + "%)";
                     }
@@ -1026,13 +1026,13 @@ public partial class LobbyManager : ManagerBase
                     }
                     else if (tempLv > 5)
                     {
-                        SkillPanelValueText.text = "공격력의 " + (_value + UnitData.SkillIncreaseValue[0] * 5) + "%(Max)";
+                        SkillPanelValueText.text = "공격력의 " + (_value + UnitData.SkillIncreaseValue[_slotNum - 1] * 5) + "%(Max)";
 
                         SkillPanelInfoText.text = SkillData.Info + "(" + SkillData.Chance + "%)";
                     }
                     else
                     {
-                        SkillPanelValueText.text = "공격력의 " + (_value + UnitData.SkillIncreaseValue[0] * (tempLv - 1)) + "%";
+                        SkillPanelValueText.text = "공격력의 " + (_value + UnitData.SkillIncreaseValue[_slotNum - 1] * (tempLv - 1)) + "%";
 
                         SkillPanelInfoText.text = SkillData.Info + "(" + SkillData.Chance + "%)";
                     }
@@ -1046,13 +1046,13 @@ public partial class LobbyManager : ManagerBase
                     }
                     else if (tempLv > 5)
                     {
-                        SkillPanelValueText.text = _value + (UnitData.SkillIncreaseValue[0] * 0.1 * 5) + " 관통(Max)";
+                        SkillPanelValueText.text = _value + (UnitData.SkillIncreaseValue[_slotNum - 1] * 0.1 * 5) + " 관통(Max)";
 
                         SkillPanelInfoText.text = SkillData.Info + "(" + SkillData.Chance + "%)";
                     }
                     else
                     {
-                        SkillPanelValueText.text = _value + (UnitData.SkillIncreaseValue[0] * 0.1 * (tempLv - 1)) + " 관통";
+                        SkillPanelValueText.text = _value + (UnitData.SkillIncreaseValue[_slotNum - 1] * 0.1 * (tempLv - 1)) + " 관통";
 
                         SkillPanelInfoText.text = SkillData.Info + "(" + SkillData.Chance + "%)";
                     }

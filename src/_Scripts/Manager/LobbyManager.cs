@@ -489,7 +489,7 @@ public partial class LobbyManager : ManagerBase
             for (int i = 0; i < DungeonTimeText.Length; i++)
             {
                 if (myChar.dungeonTime[i] > 0)
-                    DungeonTimeText[i].text = (myChar.dungeonTime[i] / 60) + ":" + (myChar.dungeonTime[i] % 60);
+                    DungeonTimeText[i].text = (myChar.dungeonTime[i] / 60) + ":" + (myChar.dungeonTime[i] % 60).ToString("00");
                 else
                     DungeonTimeText[i].text = "입장가능";
             }

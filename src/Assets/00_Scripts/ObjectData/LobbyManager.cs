@@ -691,7 +691,7 @@ public partial class LobbyManager : ManagerBase
             }
             else
             {
-                StageButtonImage[_num].sprite = GreenButton[2];
+                StageButtonImage[_num].sprite = StageGreenButton[2];
 
                 STageButtonStarImage[_num].sprite = Star[1];
                 STageButtonStarImage[_num].color = Color.white;
@@ -733,7 +733,7 @@ public partial class LobbyManager : ManagerBase
             }
             else
             {
-                StageButtonImage[_num].sprite = BlueButton[2];
+                StageButtonImage[_num].sprite = StageBlueButton[2];
 
                 STageButtonStarImage[_num].sprite = Star[1];
                 STageButtonStarImage[_num].color = Color.white;

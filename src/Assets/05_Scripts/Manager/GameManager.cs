@@ -496,7 +496,7 @@ public class GameManager : ManagerBase {
 		unitCount = 0;
 
 		nowState = StateIndex.Ready;
-		TimeText.text = gameTime.ToString ();
+		TimeText.text = myChar.gameMode == GameIndex.infinite ? killCount.ToString () : gameTime.ToString ();
 
 		if (_first) {
 			switch (myChar.nowGroup) {
@@ -1072,6 +1072,7 @@ public class GameManager : ManagerBase {
 				nowState = StateIndex.TimeOver;
 				CheckProcess (nowState);
 				StopAllCoroutines ();
+				yield break;
 			}
 		}
 
@@ -1181,7 +1182,7 @@ public class GameManager : ManagerBase {
 			if (tempPlayTime >= 1) {
 				if (gameTime > 0) {
 					gameTime--;
-					tempPlayTime = 0;
+					tempPlayTime -= 1;
 					TimeText.text = gameTime.ToString ();
 				}
 				else {
@@ -1302,6 +1303,7 @@ public class GameManager : ManagerBase {
 			(MonsterPool.Instance.MonsterPrefab, _Object, Quaternion.identity);
 		if (_left) {
 			mon.GetComponent<Monster> ().infiniteLeft = true;
+			mon.GetComponent<Monster> ().Init ();
 		}
 		num--;
 	}

@@ -458,7 +458,7 @@ public class Character : MonoBehaviour {
                                 }
                             }
                             attackDelay += Time.deltaTime;
-                            if(attackDelay > attackSpeed)
+                            if(attackDelay > attackSpeed && MonsterList.Count > 0)
                             {
                                 Hit();
                             }
@@ -574,17 +574,17 @@ public class Character : MonoBehaviour {
         else
         {
             isBerserk = false;
-            animator.speed = 1f;
+            animator.speed = 1 + (attackMotion * 0.2f);
             switch (TribeType)
             {
                 case TribeIndex.Human:
-                    attackSpeed = (UnitData.Delay * 0.1f) - MyObject.myChar.HumanUpgrade[2] * 0.1f;
+                    attackSpeed = (UnitData.Delay * 0.1f) - (MyObject.myChar.HumanUpgrade[2] + MyObject.myChar.treasureLv[3]) * 0.04f;
                     break;
                 case TribeIndex.Orc:
-                    attackSpeed = (UnitData.Delay * 0.1f) - MyObject.myChar.OrcUpgrade[2] * 0.1f;
+                    attackSpeed = (UnitData.Delay * 0.1f) - (MyObject.myChar.OrcUpgrade[2]+ MyObject.myChar.treasureLv[3]) * 0.04f;
                     break;
                 case TribeIndex.Elf:
-                    attackSpeed = (UnitData.Delay * 0.1f) - MyObject.myChar.ElfUpgrade[2] * 0.1f;
+                    attackSpeed = (UnitData.Delay * 0.1f) - (MyObject.myChar.ElfUpgrade[2] + MyObject.myChar.treasureLv[3]) * 0.04f;
                     break;
             }
         }

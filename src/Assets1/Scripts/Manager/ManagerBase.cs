@@ -382,7 +382,7 @@ public class ManagerBase : MonoBehaviour
                 }
 
                 myChar.SaveUnitShopTime();
-                unitShopTime = 0;
+                unitShopTime -= 1f;
 
                 if (myChar.NowScene == "Lobby")
                 {
@@ -412,7 +412,7 @@ public class ManagerBase : MonoBehaviour
                     myChar.stageTime = 0;
                 }
 
-                stageTime = 0;
+                stageTime -= 1f;
 
                 myChar.SaveStageTime();
 
@@ -442,7 +442,7 @@ public class ManagerBase : MonoBehaviour
                     myChar.goldAdTime = 0;
                 }
 
-                goldAdTime = 0;
+                goldAdTime -= 1f;
                 myChar.SaveGoldAdTime();
 
                 if (myChar.NowScene == "Lobby")
@@ -471,7 +471,7 @@ public class ManagerBase : MonoBehaviour
                     myChar.heartAdTime = 0;
                 }
 
-                heartAdTime = 0;
+                heartAdTime -= 1f;
                 myChar.SaveHeartAdTime();
 
                 if (myChar.NowScene == "Lobby")
@@ -500,7 +500,7 @@ public class ManagerBase : MonoBehaviour
                     myChar.couponAdTime = 0;
                 }
 
-                couponADTime = 0;
+                couponADTime -= 1f;
                 myChar.SaveCouponAdTime();
 
                 if (myChar.NowScene == "Lobby")
@@ -529,7 +529,7 @@ public class ManagerBase : MonoBehaviour
                     myChar.cubicAdTime = 0;
                 }
 
-                cubicAdTime = 0;
+                cubicAdTime -= 1f;
                 myChar.SaveCubicAdtime();
 
                 if (myChar.NowScene == "Lobby")
@@ -558,7 +558,7 @@ public class ManagerBase : MonoBehaviour
                     myChar.dungeonTime[_dungeonNum] = 0;
                 }
 
-                dungeonTime[_dungeonNum] = 0;
+                dungeonTime[_dungeonNum] -= 1f;
                 myChar.SaveDungeonTime(_dungeonNum);
             }
         }

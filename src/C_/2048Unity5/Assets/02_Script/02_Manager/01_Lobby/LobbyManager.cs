@@ -18,8 +18,8 @@ public partial class LobbyManager : ManagerBase {
 		UnitSlotSctipt = new UnitPrefab[20];
 		UnitMixSlot = new GameObject[20];
 		UnitMixSlotScript = new UnitSlot[20];
-		bookSlot = new GameObject[20];
-		bookSlotScript = new BookSlot[20];
+		bookSlot = new GameObject[30];
+		bookSlotScript = new BookSlot[30];
 
 		UnitShopSlotScript = new UnitShopSlot[UnitShopSlot.Length];
 		UnitSlotBoxScript = new UnitInSlot[UnitSlotBox.Length];
