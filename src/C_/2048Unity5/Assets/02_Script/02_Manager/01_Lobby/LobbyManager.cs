@@ -18,8 +18,8 @@ public partial class LobbyManager : ManagerBase {
 		UnitSlotSctipt = new UnitPrefab[20];
 		UnitMixSlot = new GameObject[20];
 		UnitMixSlotScript = new UnitSlot[20];
-		bookSlot = new GameObject[30];
-		bookSlotScript = new BookSlot[30];
+		bookSlot = new GameObject[myChar.Grade1Count.Length];
+		bookSlotScript = new BookSlot[myChar.Grade1Count.Length];
 
 		UnitShopSlotScript = new UnitShopSlot[UnitShopSlot.Length];
 		UnitSlotBoxScript = new UnitInSlot[UnitSlotBox.Length];
