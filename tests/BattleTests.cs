@@ -50,7 +50,7 @@ public class BattleTests
     // ---------------------------------------------------------------- 일
 
     [Fact]
-    public void J22_NormalStage_UnitsKillMonsters_ClearPaysAndSaves()
+    public void NormalStage_UnitsKillMonsters_ClearPaysAndSaves()
     {
         var g = Start(new[] { 1001 });
         EnterStage(g, 1);
@@ -73,7 +73,7 @@ public class BattleTests
     [InlineData(1002)]   // 원거리: 투사체 (RangeWeapon)
     [InlineData(1003)]   // 마법: 스킬 이펙트의 Hit (Skill.Hit)
     [InlineData(1005)]   // 채널링: 번개
-    public void J22_EachAttackTypeDamagesMonsters(int _unit)
+    public void EachAttackTypeDamagesMonsters(int _unit)
     {
         var g = Start(new[] { _unit }, 5);
         EnterStage(g, 1);
@@ -83,7 +83,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void J23_HardStage_FiveSubStagesClearPaysHeartsAndTickets()
+    public void HardStage_FiveSubStagesClearPaysHeartsAndTickets()
     {
         var g = Start(Enumerable.Repeat(1007, 10).ToArray());      // 팔라딘 10
         EnterStage(g, 1, true);
@@ -104,7 +104,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void J24_BossDungeon_GaugeFallsToZero_RewardsAndCooldown()
+    public void BossDungeon_GaugeFallsToZero_RewardsAndCooldown()
     {
         var g = Start(Enumerable.Repeat(1007, 10).ToArray());
         EnterDungeon(g, 2);
@@ -133,7 +133,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void J25_Infinite_KillCountRisingHp_ScoreReported()
+    public void Infinite_KillCountRisingHp_ScoreReported()
     {
         var g = Start(new[] { 1007 });
         EnterDungeon(g, 1);
@@ -157,7 +157,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void J26_UnitControl_TapSelectsAndMoves_AllMovesEveryUnit()
+    public void UnitControl_TapSelectsAndMoves_AllMovesEveryUnit()
     {
         var g = Start(new[] { 1001, 1001 });
         EnterStage(g, 1);
@@ -174,7 +174,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void J27_BuildingSkills_GaugeSpentHitsMonsters_TooLittleAlarm()
+    public void BuildingSkills_GaugeSpentHitsMonsters_TooLittleAlarm()
     {
         var g = Start(new[] { 1001 }, 1, () => { SecurityPlayerPrefs.SetInt("nowBuildNum4", 9); SecurityPlayerPrefs.SetInt("stage", 30); });
         EnterStage(g, 31);                                          // 1: 폭발탑(8, 마나 2), 2: 얼음탑(9, 마나 3); 몬스터 hp 101
@@ -192,7 +192,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void J28_FlowButtons()
+    public void FlowButtons()
     {
         var g = Start(new[] { 1001 });
         EnterStage(g, 1);
@@ -226,7 +226,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void J28_RepeatPlay_ClearsAgainUntilStopped()
+    public void RepeatPlay_ClearsAgainUntilStopped()
     {
         var g = Start(new[] { 1001 }, 1, () => { SecurityPlayerPrefs.SetInt("stage", 1); SecurityPlayerPrefs.SetBool("isBuyPackage1", true); });
         g.Run("press stagemenu_btn", "press 1 OnStageButton", "press infinitestagein_btn", "frames 3");
@@ -249,7 +249,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void J29_BattleTutorial()
+    public void BattleTutorial()
     {
         var g = Start(new[] { 1001 }, 1, null, false);
         EnterStage(g, 1);

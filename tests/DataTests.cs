@@ -37,7 +37,7 @@ public class DataTests
         return _t.IsPrimitive ? v : _t.GetMethod("op_Implicit", new[] { v.GetType() }).Invoke(null, new[] { v });
     }
 
-    // J30: 게임으로 바꾼 값과 모든 저장 값이 다시 시작해도 (같은 저장 폴더) 그대로
+    // 게임으로 바꾼 값과 모든 저장 값이 다시 시작해도 (같은 저장 폴더) 그대로
     [Fact]
     public void EveryValueSurvivesRestart()
     {

@@ -1,4 +1,4 @@
-// 로비 J12–J21: 퀘스트, 건물, 도감/스킬, 스테이지, 던전, 설정, 쿠폰, 구글 계정, 타이머, 첫 튜토리얼
+// 로비 메뉴: 퀘스트, 건물, 도감/스킬, 스테이지, 던전, 설정, 쿠폰, 구글 계정, 타이머, 첫 튜토리얼
 using System;
 using System.IO;
 using UnityEngine;
@@ -10,7 +10,7 @@ public class LobbyMenuTests
     static void SetI(string _key, int _value) { SecurityPlayerPrefs.SetInt(_key, _value); }
     static string Alarm(string _text) { return "[alarmpopup] " + _text; }
 
-    // ---------------------------------------------------------------- J12 퀘스트
+    // ---------------------------------------------------------------- 퀘스트
 
     [Fact]
     public void QuestCountsGachaAndPaysHeartsWhenFinished()
@@ -34,7 +34,7 @@ public class LobbyMenuTests
         Assert.Equal(5f, Game.My.questCount[0]);                              // 넘친 만큼 남는다
     }
 
-    // ---------------------------------------------------------------- J13 건물
+    // ---------------------------------------------------------------- 건물
 
     [Fact]
     public void BuildingBoughtFromListAndPlacedInSlot()
@@ -63,7 +63,7 @@ public class LobbyMenuTests
         Assert.Equal(1, Game.My.buildLv[7]);
     }
 
-    // ---------------------------------------------------------------- J14 도감, 스킬
+    // ---------------------------------------------------------------- 도감, 스킬
 
     [Fact]
     public void BookPageUnitInfoAndSkillPanels()
@@ -86,7 +86,7 @@ public class LobbyMenuTests
         Assert.Equal("10%", Game.Text("skillpanelvalue_txt"));
     }
 
-    // ---------------------------------------------------------------- J15 스테이지
+    // ---------------------------------------------------------------- 스테이지
 
     [Fact]
     public void StagePanelAndEntry()
@@ -148,7 +148,7 @@ public class LobbyMenuTests
         Assert.Equal(3, Game.My.nowStage);
     }
 
-    // ---------------------------------------------------------------- J16 보스 던전
+    // ---------------------------------------------------------------- 보스 던전
 
     [Fact]
     public void DungeonConditionAndBossEntry()
@@ -183,7 +183,7 @@ public class LobbyMenuTests
         Assert.Equal(GameIndex.infinite, Game.My.gameMode);
     }
 
-    // ---------------------------------------------------------------- J17 설정
+    // ---------------------------------------------------------------- 설정
 
     [Fact]
     public void SettingsToggleHelpAndQuitPopup()
@@ -208,7 +208,7 @@ public class LobbyMenuTests
         Assert.Equal(DateTime.Now.Date, DateTime.Parse(PlayerPrefs.GetString("nowData", "")).Date);
     }
 
-    // ---------------------------------------------------------------- J18 쿠폰
+    // ---------------------------------------------------------------- 쿠폰
 
     [Fact]
     public void CouponRewardsOnceAndRefusesOthers()
@@ -223,7 +223,7 @@ public class LobbyMenuTests
         Assert.Equal(11000f, (float)Game.My.money);
     }
 
-    // ---------------------------------------------------------------- J19 구글 계정
+    // ---------------------------------------------------------------- 구글 계정
 
     [Fact]
     public void CloudSaveThenLoadRestoresLobby()
@@ -260,7 +260,7 @@ public class LobbyMenuTests
         Assert.Equal(1000f, (float)Game.My.money);
     }
 
-    // ---------------------------------------------------------------- J20 타이머
+    // ---------------------------------------------------------------- 타이머
 
     [Fact]
     public void TimersTickAndTimeAwayIsTakenOff()
@@ -285,7 +285,7 @@ public class LobbyMenuTests
         Assert.InRange(c.dungeonTime[1], dungeon - 52, dungeon - 50);
     }
 
-    // ---------------------------------------------------------------- J21 첫 튜토리얼, 이벤트
+    // ---------------------------------------------------------------- 첫 튜토리얼, 이벤트
 
     [Fact]
     public void FirstRunTutorialThenEventPanel()

@@ -1,4 +1,4 @@
-// 로비 상점 일감 (J8 유닛 상점, J9 재화 상점, J10 인앱 패키지, J11 광고 보상)
+// 로비 상점: 유닛 상점, 재화 상점, 인앱 패키지, 광고 보상
 using System;
 using System.Linq;
 using UnityEngine.Purchasing;
@@ -18,10 +18,10 @@ public class LobbyShopTests
         });
     }
 
-    // ---------------------------------------------------------------- J8 유닛 상점
+    // ---------------------------------------------------------------- 유닛 상점
 
     [Fact]
-    public void J8_BuyShopUnitAndTimerCountsDown()
+    public void BuyShopUnitAndTimerCountsDown()
     {
         var g = Shop(() => SecurityPlayerPrefs.SetFloat("money", 5000));
         g.Run("press shopmenu_btn", "press shopunit_btn");
@@ -51,7 +51,7 @@ public class LobbyShopTests
     }
 
     [Fact]
-    public void J8_TimerRunsOutThenRefreshIsFreeElseTenHearts()
+    public void TimerRunsOutThenRefreshIsFreeElseTenHearts()
     {
         var g = Shop(() => SecurityPlayerPrefs.SetFloat("heart", 15));
         g.Run("press shopmenu_btn", "press shopunit_btn");
@@ -81,7 +81,7 @@ public class LobbyShopTests
     }
 
     [Fact]
-    public void J8_RestockOffersOnlyUnitsNotOwned()
+    public void RestockOffersOnlyUnitsNotOwned()
     {
         var g = Shop(() =>
         {
@@ -96,7 +96,7 @@ public class LobbyShopTests
     }
 
     [Fact]
-    public void J8_BuyRefusedWhenShortOfGoldOrHearts()
+    public void BuyRefusedWhenShortOfGoldOrHearts()
     {
         var g = Shop(() => { SecurityPlayerPrefs.SetFloat("money", 1999); SecurityPlayerPrefs.SetFloat("heart", 179); });
         g.Run("press shopmenu_btn", "press shopunit_btn", "press UnitShopSlot0/1", "press yes_btn");
@@ -109,10 +109,10 @@ public class LobbyShopTests
         Assert.Equal("2000", L.Text("UnitShopSlot0/1"));
     }
 
-    // ---------------------------------------------------------------- J9 재화 상점
+    // ---------------------------------------------------------------- 재화 상점
 
     [Fact]
-    public void J9_ExchangeGoldHeartsAndTickets()
+    public void ExchangeGoldHeartsAndTickets()
     {
         var g = L.Lobby(() => { SecurityPlayerPrefs.SetFloat("money", 2000); SecurityPlayerPrefs.SetFloat("heart", 150); });
         g.Run("press shopmenu_btn", "press shopgold_btn", "press ticket10buy_gold", "press yes_btn");
@@ -130,7 +130,7 @@ public class LobbyShopTests
     }
 
     [Fact]
-    public void J9_ExchangeRefusedWhenShortOrDeclined()
+    public void ExchangeRefusedWhenShortOrDeclined()
     {
         var g = L.Lobby(() => { SecurityPlayerPrefs.SetFloat("money", 19999); SecurityPlayerPrefs.SetFloat("heart", 199); });
         g.Run("press shopmenu_btn", "press shopgold_btn", "press ticket200buy_gold", "press yes_btn");
@@ -148,10 +148,10 @@ public class LobbyShopTests
         Assert.Equal(9f, (float)Game.My.coupon);
     }
 
-    // ---------------------------------------------------------------- J10 인앱 패키지
+    // ---------------------------------------------------------------- 인앱 패키지
 
     [Fact]
-    public void J10_UnpaidPurchaseGrantsNothing()
+    public void UnpaidPurchaseGrantsNothing()
     {
         var g = L.Lobby();
         string o = g.Run("buy package.start", "buy heart.500");
@@ -163,7 +163,7 @@ public class LobbyShopTests
     }
 
     [Fact]
-    public void J10_PaidPackageGrantedOnceThenAlarm32()
+    public void PaidPackageGrantedOnceThenAlarm32()
     {
         var g = L.Lobby();
         try
@@ -188,10 +188,10 @@ public class LobbyShopTests
         finally { StoreController.Paid = false; }
     }
 
-    // ---------------------------------------------------------------- J11 광고 보상
+    // ---------------------------------------------------------------- 광고 보상
 
     [Fact]
-    public void J11_GoldAdRewardsAndStartsCooldown()
+    public void GoldAdRewardsAndStartsCooldown()
     {
         var g = L.Lobby();
         g.Run("press shopmenu_btn", "press shopgold_btn", "press ad_gold");
@@ -211,7 +211,7 @@ public class LobbyShopTests
     }
 
     [Fact]
-    public void J11_EachAdKindPaysItsRewardAndCooldown()
+    public void EachAdKindPaysItsRewardAndCooldown()
     {
         var g = L.Lobby();
         g.Run("press shopmenu_btn", "press shopgold_btn", "press ad_heart", "press yes_btn", "press no_btn");
@@ -227,7 +227,7 @@ public class LobbyShopTests
     }
 
     [Fact]
-    public void J11_BannerShownUnlessStartPackageBought()
+    public void BannerShownUnlessStartPackageBought()
     {
         L.Lobby();
         Assert.True(Game.Active("bannerad"));

@@ -1,4 +1,4 @@
-// 로비 유닛 일감 (J2 뽑기, J3 정보/레벨업/판매, J4 조합, J5 부대, J6 종족 업그레이드, J7 보물)
+// 로비 유닛: 뽑기, 정보/레벨업/판매, 조합, 부대, 종족 업그레이드, 보물
 using System;
 using System.Linq;
 using UnityEngine;
@@ -36,10 +36,10 @@ static class L
 
 public class LobbyUnitTests
 {
-    // ---------------------------------------------------------------- J2 뽑기
+    // ---------------------------------------------------------------- 뽑기
 
     [Fact]
-    public void J2_GachaX10SpendsTicketsAndAddsTenGrade1Units()
+    public void GachaX10SpendsTicketsAndAddsTenGrade1Units()
     {
         var g = L.Lobby(() => SecurityPlayerPrefs.SetFloat("coupon", 35));
         string o = g.Run("press 1_10_btn OnGachaButtonDown", "press yes_btn");
@@ -57,7 +57,7 @@ public class LobbyUnitTests
     }
 
     [Fact]
-    public void J2_GachaRefusedWithTooFewTickets()
+    public void GachaRefusedWithTooFewTickets()
     {
         var g = L.Lobby(() => SecurityPlayerPrefs.SetFloat("coupon", 29));
         string o = g.Run("press 3_1_btn OnGachaButtonDown", "press yes_btn");
@@ -75,10 +75,10 @@ public class LobbyUnitTests
         Assert.Equal(0, Game.My.Grade3Count.Sum());
     }
 
-    // ---------------------------------------------------------------- J3 정보, 레벨업, 판매
+    // ---------------------------------------------------------------- 정보, 레벨업, 판매
 
     [Fact]
-    public void J3_LevelUpForGoldAndCardsThenSell()
+    public void LevelUpForGoldAndCardsThenSell()
     {
         var g = L.Lobby(() =>
         {
@@ -105,7 +105,7 @@ public class LobbyUnitTests
     }
 
     [Fact]
-    public void J3_LevelUpRefusedAtMaxLevelOrShortOfGoldOrCards()
+    public void LevelUpRefusedAtMaxLevelOrShortOfGoldOrCards()
     {
         var g = L.Lobby(() =>
         {
@@ -130,7 +130,7 @@ public class LobbyUnitTests
     }
 
     [Fact]
-    public void J3_SellRefusedForSquadUnitOrNoneOwned()
+    public void SellRefusedForSquadUnitOrNoneOwned()
     {
         var g = L.Lobby(() =>
         {
@@ -152,7 +152,7 @@ public class LobbyUnitTests
     }
 
     [Fact]
-    public void J3_HighGradeSaleAsksFirstAndPays45Tickets()
+    public void HighGradeSaleAsksFirstAndPays45Tickets()
     {
         var g = L.Lobby(() =>
         {
@@ -168,10 +168,10 @@ public class LobbyUnitTests
         Assert.False(L.Active("unitmenu_content/0"));
     }
 
-    // ---------------------------------------------------------------- J4 조합
+    // ---------------------------------------------------------------- 조합
 
     [Fact]
-    public void J4_MakeUnitFromMaterials()
+    public void MakeUnitFromMaterials()
     {
         var g = L.Lobby(() =>
         {
@@ -194,7 +194,7 @@ public class LobbyUnitTests
     }
 
     [Fact]
-    public void J4_WithoutMaterialsMakingCostsGradeTimesFiveCubics()
+    public void WithoutMaterialsMakingCostsGradeTimesFiveCubics()
     {
         var g = L.Lobby(() => SecurityPlayerPrefs.SetFloat("cubic", 14));
         g.Run("press mixmenu_btn", "press 1_1_btn OnGachaButtonDown", "press no_btn");        // 팝업 그림이 티켓으로 남은 뒤
@@ -214,10 +214,10 @@ public class LobbyUnitTests
         Assert.Equal("0", Game.Text("cubic_txt"));
     }
 
-    // ---------------------------------------------------------------- J5 부대
+    // ---------------------------------------------------------------- 부대
 
     [Fact]
-    public void J5_PutUnitsInAndOutOfSquads()
+    public void PutUnitsInAndOutOfSquads()
     {
         var g = L.Lobby(() =>
         {
@@ -242,7 +242,7 @@ public class LobbyUnitTests
     }
 
     [Fact]
-    public void J5_StageAndDungeonGroupPickTheSquadAndBuffShowsDamage()
+    public void StageAndDungeonGroupPickTheSquadAndBuffShowsDamage()
     {
         var g = L.Lobby(() => SecurityPlayerPrefs.SetInt("groupC1", 3001));
         g.Run("press stagemenu_btn", "press 1 OnStageButton", "press stagegroupc_btn");
@@ -259,7 +259,7 @@ public class LobbyUnitTests
     }
 
     [Fact]
-    public void J5_FullSquadRefusesAnotherUnit()
+    public void FullSquadRefusesAnotherUnit()
     {
         var g = L.Lobby(() =>
         {
@@ -272,10 +272,10 @@ public class LobbyUnitTests
         Assert.DoesNotContain(3001, Game.My.groupB);
     }
 
-    // ---------------------------------------------------------------- J6 종족 업그레이드
+    // ---------------------------------------------------------------- 종족 업그레이드
 
     [Fact]
-    public void J6_TribeUpgradeForGold()
+    public void TribeUpgradeForGold()
     {
         var g = L.Lobby(() => SecurityPlayerPrefs.SetFloat("money", 3000));
         g.Run("press upgrademenu_btn", "press tribe_btn");
@@ -290,7 +290,7 @@ public class LobbyUnitTests
     }
 
     [Fact]
-    public void J6_UpgradeRefusedAtMaxOrShortOfGold()
+    public void UpgradeRefusedAtMaxOrShortOfGold()
     {
         var g = L.Lobby(() =>
         {
@@ -307,10 +307,10 @@ public class LobbyUnitTests
         Assert.Equal(9999f, (float)Game.My.money);
     }
 
-    // ---------------------------------------------------------------- J7 보물
+    // ---------------------------------------------------------------- 보물
 
     [Fact]
-    public void J7_TreasureGachaFor200Hearts()
+    public void TreasureGachaFor200Hearts()
     {
         var g = L.Lobby(() => SecurityPlayerPrefs.SetFloat("heart", 250));
         g.Run("press upgrademenu_btn", "press treasure_btn", "press treasuregacha_btn");
@@ -326,7 +326,7 @@ public class LobbyUnitTests
     }
 
     [Fact]
-    public void J7_TreasureDrawRaisesOwnedLevelAndIsRefusedWhenShortOrAllMax()
+    public void TreasureDrawRaisesOwnedLevelAndIsRefusedWhenShortOrAllMax()
     {
         var g = L.Lobby(() =>
         {

@@ -12,7 +12,7 @@ public class StartTests
         Assert.Equal("12,345", Game.Text("gold_txt"));
     }
 
-    // J1: 로고 (로그인, 오프라인이면 버전 확인 없음) → 터치 → 로딩 → 로비, 저장된 재화가 보인다
+    // 로고 (로그인, 오프라인이면 버전 확인 없음) → 터치 → 로딩 → 로비, 저장된 재화가 보인다
     [Fact]
     public void TapOnLogoOpensLobbyWithSavedResources()
     {

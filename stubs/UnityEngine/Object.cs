@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's object model: Object, GameObject, Component, Behaviour, MonoBehaviour, Transform.
-// Works as Unity does for what the game's scripts rely on (see DESIGN.md); the player loop is in Engine.cs.
+// Works as Unity does for what the game's scripts rely on; the player loop is in Engine.cs.
 using System;
 using System.Collections;
 using System.Collections.Generic;
