@@ -533,9 +533,9 @@ public class GameManager : ManagerBase {
 					} else {
 						prefabManager.UnitCache [UnitData.CacheNum - 1] = (Resources.Load ("04_Unit/Human/" + UnitData.Path) as GameObject);
 					}
-					tempUnit = Instantiate (prefabManager.UnitCache [UnitData.CacheNum - 1], InitPos [i].position, Quaternion.identity) as GameObject;
+					tempUnit = Instantiate (prefabManager.UnitCache [UnitData.CacheNum - 1], InitPos [i].position, Quaternion.identity);
 				} else {
-					tempUnit = Instantiate (prefabManager.UnitCache [UnitData.CacheNum-1], InitPos [i].position, Quaternion.identity) as GameObject;
+					tempUnit = Instantiate (prefabManager.UnitCache [UnitData.CacheNum-1], InitPos [i].position, Quaternion.identity);
 				}
 				InGameUnit.Add (tempUnit);
 				tempUnit.SendMessage ("SetInit", _group [i]);
@@ -1399,7 +1399,7 @@ public class GameManager : ManagerBase {
 			NowSkillGaugeImg = new Image[skillMaxCount];
 
 			for (int i = 0; i < skillMaxCount; i++) {
-				NowSkillGauge [i] = Instantiate (SkillGauge, SkillGaugeBox.transform) as GameObject;
+				NowSkillGauge [i] = Instantiate (SkillGauge, SkillGaugeBox.transform);
 				NowSkillGaugeImg [i] = NowSkillGauge [i].GetComponent<Image> ();
 				NowSkillGaugeImg [i].enabled = false;
 			}

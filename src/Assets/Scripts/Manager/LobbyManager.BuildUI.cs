@@ -747,13 +747,13 @@ public partial class LobbyManager : ManagerBase
         {
             for (int i = 0; i < QuestSlot.Length; i++)
             {
-                QuestGaugeImage[i].fillAmount = (float)myChar.questCount[i] / myChar.maxQuest[i];
+                QuestGaugeImage[i].fillAmount = myChar.questCount[i] / myChar.maxQuest[i];
                 QuestCountText[i].text = myChar.questCount[i] + "/" + myChar.maxQuest[i];
             }
         }
         else
         {
-            QuestGaugeImage[_num].fillAmount = (float)myChar.questCount[_num] / myChar.maxQuest[_num];
+            QuestGaugeImage[_num].fillAmount = myChar.questCount[_num] / myChar.maxQuest[_num];
             QuestCountText[_num].text = myChar.questCount[_num] + "/" + myChar.maxQuest[_num];
         }
     }

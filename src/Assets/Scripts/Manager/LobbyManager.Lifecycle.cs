@@ -9,7 +9,7 @@ public partial class LobbyManager : ManagerBase {
         tempUnit = new GameObject[10];
         // 핸드폰 해상도
         Screen.SetResolution(720, 1280, true);
-		BuildImage = Resources.LoadAll<Sprite> ("02_Image/07_Build") as Sprite[];
+		BuildImage = Resources.LoadAll<Sprite> ("02_Image/07_Build");
 
 		// 로비매니저 인스턴스 지정
 		_instance = this;
@@ -401,9 +401,9 @@ public partial class LobbyManager : ManagerBase {
 							prefabManager.UnitCache [UnitData.CacheNum - 1] = Resources.Load ("04_Unit/Human/" + UnitData.Path) as GameObject;
 						}
 
-						tempUnit [i] = Instantiate (prefabManager.UnitCache [UnitData.CacheNum - 1], new Vector3 (_newX * 0.1f, _newY * 0.1f, 0), Quaternion.identity) as GameObject;
+						tempUnit [i] = Instantiate (prefabManager.UnitCache [UnitData.CacheNum - 1], new Vector3 (_newX * 0.1f, _newY * 0.1f, 0), Quaternion.identity);
 					} else {
-						tempUnit [i] = Instantiate (prefabManager.UnitCache [UnitData.CacheNum - 1], new Vector3 (_newX * 0.1f, _newY * 0.1f, 0), Quaternion.identity) as GameObject;
+						tempUnit [i] = Instantiate (prefabManager.UnitCache [UnitData.CacheNum - 1], new Vector3 (_newX * 0.1f, _newY * 0.1f, 0), Quaternion.identity);
 					}
 				}
 			}
@@ -423,9 +423,9 @@ public partial class LobbyManager : ManagerBase {
 					prefabManager.UnitCache [UnitData.CacheNum - 1] = Resources.Load ("04_Unit/Human/" + UnitData.Path) as GameObject;
 				}
 
-				tempUnit [_num] = Instantiate (prefabManager.UnitCache [UnitData.CacheNum - 1], new Vector3 (_newX * 0.1f, _newY * 0.1f, 0), Quaternion.identity) as GameObject;
+				tempUnit [_num] = Instantiate (prefabManager.UnitCache [UnitData.CacheNum - 1], new Vector3 (_newX * 0.1f, _newY * 0.1f, 0), Quaternion.identity);
 			} else {
-				tempUnit [_num] = Instantiate (prefabManager.UnitCache [UnitData.CacheNum - 1], new Vector3 (_newX * 0.1f, _newY * 0.1f, 0), Quaternion.identity) as GameObject;
+				tempUnit [_num] = Instantiate (prefabManager.UnitCache [UnitData.CacheNum - 1], new Vector3 (_newX * 0.1f, _newY * 0.1f, 0), Quaternion.identity);
 			}
 		}
 	}

@@ -530,7 +530,7 @@ public partial class LobbyManager : ManagerBase
         {
             case 0:
                 
-                UIData = UIDataMgr.GetTemplate((ushort)62);
+                UIData = UIDataMgr.GetTemplate(62);
                 DungeonConditionText.text = UIData.kor;
 
                 break;
@@ -539,17 +539,17 @@ public partial class LobbyManager : ManagerBase
                 {
                     case 1:
                         
-                        UIData = UIDataMgr.GetTemplate((ushort)63);
+                        UIData = UIDataMgr.GetTemplate(63);
                         DungeonConditionText.text = UIData.kor;
                         break;
                     case 2:
                         
-                        UIData = UIDataMgr.GetTemplate((ushort)64);
+                        UIData = UIDataMgr.GetTemplate(64);
                         DungeonConditionText.text = UIData.kor;
                         break;
                     case 12:
                         
-                        UIData = UIDataMgr.GetTemplate((ushort)74);
+                        UIData = UIDataMgr.GetTemplate(74);
                         DungeonConditionText.text = UIData.kor;
 
                         break;
@@ -559,15 +559,15 @@ public partial class LobbyManager : ManagerBase
                 switch (BossData.Condition[1])
                 {
                     case 3:
-                        UIData = UIDataMgr.GetTemplate((ushort)65);
+                        UIData = UIDataMgr.GetTemplate(65);
                         DungeonConditionText.text = UIData.kor;
                         break;
                     case 4:
-                        UIData = UIDataMgr.GetTemplate((ushort)66);
+                        UIData = UIDataMgr.GetTemplate(66);
                         DungeonConditionText.text = UIData.kor;
                         break;
                     case 5:
-                        UIData = UIDataMgr.GetTemplate((ushort)67);
+                        UIData = UIDataMgr.GetTemplate(67);
                         DungeonConditionText.text = UIData.kor;
                         break;
                 }
@@ -577,42 +577,42 @@ public partial class LobbyManager : ManagerBase
                 switch (BossData.Condition[1])
                 {
                     case 3:
-                        UIData = UIDataMgr.GetTemplate((ushort)65);
+                        UIData = UIDataMgr.GetTemplate(65);
                         DungeonConditionText.text = UIData.kor;
                         break;
                     case 4:
-                        UIData = UIDataMgr.GetTemplate((ushort)66);
+                        UIData = UIDataMgr.GetTemplate(66);
                         DungeonConditionText.text = UIData.kor;
                         break;
                     case 5:
-                        UIData = UIDataMgr.GetTemplate((ushort)67);
+                        UIData = UIDataMgr.GetTemplate(67);
                         DungeonConditionText.text = UIData.kor;
                         break;
                 }
                 switch (BossData.Condition[2])
                 {
                     case 6:
-                        UIData = UIDataMgr.GetTemplate((ushort)68);
+                        UIData = UIDataMgr.GetTemplate(68);
                         DungeonConditionText.text = UIData.kor;
                         break;
                     case 7:
-                        UIData = UIDataMgr.GetTemplate((ushort)69);
+                        UIData = UIDataMgr.GetTemplate(69);
                         DungeonConditionText.text = UIData.kor;
                         break;
                     case 8:
-                        UIData = UIDataMgr.GetTemplate((ushort)70);
+                        UIData = UIDataMgr.GetTemplate(70);
                         DungeonConditionText.text = UIData.kor;
                         break;
                     case 9:
-                        UIData = UIDataMgr.GetTemplate((ushort)68);
+                        UIData = UIDataMgr.GetTemplate(68);
                         DungeonConditionText.text = UIData.kor;
                         break;
                     case 10:
-                        UIData = UIDataMgr.GetTemplate((ushort)69);
+                        UIData = UIDataMgr.GetTemplate(69);
                         DungeonConditionText.text = UIData.kor;
                         break;
                     case 11:
-                        UIData = UIDataMgr.GetTemplate((ushort)70);
+                        UIData = UIDataMgr.GetTemplate(70);
                         DungeonConditionText.text = UIData.kor;
                         break;
                 }

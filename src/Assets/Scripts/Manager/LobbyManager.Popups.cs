@@ -186,7 +186,7 @@ public partial class LobbyManager : ManagerBase
             {
                 myChar.treasureNum[i] = num;
                 myChar.treasureLv[num - 1]++;
-                TreasureSlot[i] = Instantiate(TreasureSlotPrefab, UpgradeTreasureBox.transform) as GameObject;
+                TreasureSlot[i] = Instantiate(TreasureSlotPrefab, UpgradeTreasureBox.transform);
                 TreasureSlotScript[i] = TreasureSlot[i].GetComponent<TreasureSlot>();
                 TreasureSlot[i].name = num.ToString();
                 myChar.SaveTreasureLv(num - 1);
@@ -204,7 +204,7 @@ public partial class LobbyManager : ManagerBase
             {
                 if(_first)
                 {
-                    TreasureSlot[i] = Instantiate(TreasureSlotPrefab, UpgradeTreasureBox.transform) as GameObject;
+                    TreasureSlot[i] = Instantiate(TreasureSlotPrefab, UpgradeTreasureBox.transform);
                     TreasureSlotScript[i] = TreasureSlot[i].GetComponent<TreasureSlot>();
                     TreasureSlot[i].name = myChar.treasureNum[i].ToString();
                 }

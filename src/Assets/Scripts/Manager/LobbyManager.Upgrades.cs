@@ -18,12 +18,12 @@ public partial class LobbyManager : ManagerBase
             OnAlarm(44);
             return;
         }
-        if (myChar.money < (int)UnitData.Grade * (getCardNum) * 200)
+        if (myChar.money < UnitData.Grade * (getCardNum) * 200)
         {
             OnAlarm(26);
             return;
         }
-        if (myChar.GetUnitInfo(false, UnitData.Grade, UnitData.GradeNum) - 1 >= (7 - (int)UnitData.Grade) * (getCardNum))
+        if (myChar.GetUnitInfo(false, UnitData.Grade, UnitData.GradeNum) - 1 >= (7 - UnitData.Grade) * (getCardNum))
         {
             GachaPanel.SetActive(true);
             GachaPopupBox.SetActive(false);
@@ -32,45 +32,45 @@ public partial class LobbyManager : ManagerBase
             x1.SetActive(true);
             x10.SetActive(false);
 
-            myChar.money -= (int)UnitData.Grade * (getCardNum) * 200;
+            myChar.money -= UnitData.Grade * (getCardNum) * 200;
             myChar.SaveMoney();
             SetResourceUI();
 
-            switch ((int)UnitData.Grade)
+            switch (UnitData.Grade)
             {
                 case 1:
-                    myChar.Grade1Count[UnitData.GradeNum - 1] -= (7 - (int)UnitData.Grade) * (getCardNum);
+                    myChar.Grade1Count[UnitData.GradeNum - 1] -= (7 - UnitData.Grade) * (getCardNum);
                     myChar.SaveGrade1Count(UnitData.GradeNum - 1);
                     break;
                 case 2:
-                    myChar.Grade2Count[UnitData.GradeNum - 1] -= (7 - (int)UnitData.Grade) * (getCardNum);
+                    myChar.Grade2Count[UnitData.GradeNum - 1] -= (7 - UnitData.Grade) * (getCardNum);
                     myChar.SaveGrade2Count(UnitData.GradeNum - 1);
                     break;
                 case 3:
-                    myChar.Grade3Count[UnitData.GradeNum - 1] -= (7 - (int)UnitData.Grade) * (getCardNum);
+                    myChar.Grade3Count[UnitData.GradeNum - 1] -= (7 - UnitData.Grade) * (getCardNum);
                     myChar.SaveGrade3Count(UnitData.GradeNum - 1);
                     break;
                 case 4:
-                    myChar.Grade4Count[UnitData.GradeNum - 1] -= (7 - (int)UnitData.Grade) * (getCardNum);
+                    myChar.Grade4Count[UnitData.GradeNum - 1] -= (7 - UnitData.Grade) * (getCardNum);
                     myChar.SaveGrade4Count(UnitData.GradeNum - 1);
                     break;
                 case 5:
-                    myChar.Grade5Count[UnitData.GradeNum - 1] -= (7 - (int)UnitData.Grade) * (getCardNum);
+                    myChar.Grade5Count[UnitData.GradeNum - 1] -= (7 - UnitData.Grade) * (getCardNum);
                     myChar.SaveGrade5Count(UnitData.GradeNum - 1);
                     break;
                 case 6:
-                    myChar.Grade6Count[UnitData.GradeNum - 1] -= (7 - (int)UnitData.Grade) * (getCardNum);
+                    myChar.Grade6Count[UnitData.GradeNum - 1] -= (7 - UnitData.Grade) * (getCardNum);
                     myChar.SaveGrade6Count(UnitData.GradeNum - 1);
                     break;
                 case 7:
-                    myChar.Grade7Count[UnitData.GradeNum - 1] -= (7 - (int)UnitData.Grade) * (getCardNum);
+                    myChar.Grade7Count[UnitData.GradeNum - 1] -= (7 - UnitData.Grade) * (getCardNum);
                     myChar.SaveGrade7Count(UnitData.GradeNum - 1);
                     break;
                 default:
                     break;
             }
 
-            LvUp(false, (int)UnitData.Grade, (int)UnitData.GradeNum - 1);
+            LvUp(false, UnitData.Grade, UnitData.GradeNum - 1);
             GachaDamageText.text = (UnitData.Damage + (UnitData.UpDamage * getCardNum)).ToString();
             GachaText.text = UnitData.Name;
             GachaUpDamageText.text = UnitData.UpDamage.ToString();
@@ -146,7 +146,7 @@ public partial class LobbyManager : ManagerBase
             myChar.GetUnitIcon(GachaImage, UnitData.Index, UnitData.Path);
             if (UnitMenu.activeSelf)
             {
-                SetUnitMenu(false, (int)UnitData.Grade);
+                SetUnitMenu(false, UnitData.Grade);
                 SetUnitSlot(true);
             }
             OnUnitInfoButton(tempUnitNum, true);
@@ -187,7 +187,7 @@ public partial class LobbyManager : ManagerBase
                 myChar.GetUnitIcon(GachaImage, UnitData.Index, UnitData.Path);
                 GachaText.text = UnitData.Name;
 
-                switch ((int)UnitData.Grade)
+                switch (UnitData.Grade)
                 {
                     case 1:
                         myChar.Grade1Count[UnitData.GradeNum - 1]++;
@@ -226,8 +226,8 @@ public partial class LobbyManager : ManagerBase
                         break;
                 }
 
-                LvUp(true, (int)UnitData.Grade, (int)UnitData.GradeNum - 1);
-                SetMixMenu(false, (int)UnitData.Grade, true);
+                LvUp(true, UnitData.Grade, UnitData.GradeNum - 1);
+                SetMixMenu(false, UnitData.Grade, true);
                 break;
         }
     }

@@ -132,7 +132,7 @@ public class ManagerBase : MonoBehaviour
     //  Use this for initialization
     protected virtual void Start()
     {
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
     }
 
     //Update is called once per frame

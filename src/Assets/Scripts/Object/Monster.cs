@@ -149,7 +149,7 @@ public class Monster : MonoBehaviour
                 yb = -0.85f;
 
                 //챕터마다 FinalHp증가
-                float _hpValue = (float)StageData.Hp / 5f;
+                float _hpValue = StageData.Hp / 5f;
 
                 speed = StageData.Speed;
                 maxHp = StageData.Hp + _hpValue * (GameManager.Instance.subStage-1);
@@ -180,22 +180,22 @@ public class Monster : MonoBehaviour
 
                 HpObject.SetActive(false);
                 speed = 1f;
-                if (GameManager.Instance.genMonsterCount < 10) maxHp = ((int)GameManager.Instance.genMonsterCount / 8 + 1) * 30f;
-                else if (GameManager.Instance.genMonsterCount < 30) maxHp = ((int)GameManager.Instance.genMonsterCount / 8 + 1) * 50f;
-                else if (GameManager.Instance.genMonsterCount < 50) maxHp = ((int)GameManager.Instance.genMonsterCount / 8 + 1) * 100f;
-                else if (GameManager.Instance.genMonsterCount < 80) maxHp = ((int)GameManager.Instance.genMonsterCount / 8 + 1) * 200f;
-                else if (GameManager.Instance.genMonsterCount < 150) maxHp = ((int)GameManager.Instance.genMonsterCount / 8 + 1) * 500f;
-                else if (GameManager.Instance.genMonsterCount < 180) maxHp = ((int)GameManager.Instance.genMonsterCount / 8 + 1) * 1000f;
-                else if (GameManager.Instance.genMonsterCount < 200) maxHp = ((int)GameManager.Instance.genMonsterCount / 8 + 1) * 1500f;
-                else if (GameManager.Instance.genMonsterCount < 250) maxHp = ((int)GameManager.Instance.genMonsterCount / 8 + 1) * 2000f;
-                else if (GameManager.Instance.genMonsterCount < 300) maxHp = ((int)GameManager.Instance.genMonsterCount / 8 + 1) * 3000f;
-                else if (GameManager.Instance.genMonsterCount < 350) maxHp = ((int)GameManager.Instance.genMonsterCount / 8 + 1) * 5000f;
-                else if (GameManager.Instance.genMonsterCount < 400) maxHp = ((int)GameManager.Instance.genMonsterCount / 8 + 1) * 8000f;
-                else maxHp = ((int)GameManager.Instance.genMonsterCount / 8 + 1) * 10000f;
+                if (GameManager.Instance.genMonsterCount < 10) maxHp = (GameManager.Instance.genMonsterCount / 8 + 1) * 30f;
+                else if (GameManager.Instance.genMonsterCount < 30) maxHp = (GameManager.Instance.genMonsterCount / 8 + 1) * 50f;
+                else if (GameManager.Instance.genMonsterCount < 50) maxHp = (GameManager.Instance.genMonsterCount / 8 + 1) * 100f;
+                else if (GameManager.Instance.genMonsterCount < 80) maxHp = (GameManager.Instance.genMonsterCount / 8 + 1) * 200f;
+                else if (GameManager.Instance.genMonsterCount < 150) maxHp = (GameManager.Instance.genMonsterCount / 8 + 1) * 500f;
+                else if (GameManager.Instance.genMonsterCount < 180) maxHp = (GameManager.Instance.genMonsterCount / 8 + 1) * 1000f;
+                else if (GameManager.Instance.genMonsterCount < 200) maxHp = (GameManager.Instance.genMonsterCount / 8 + 1) * 1500f;
+                else if (GameManager.Instance.genMonsterCount < 250) maxHp = (GameManager.Instance.genMonsterCount / 8 + 1) * 2000f;
+                else if (GameManager.Instance.genMonsterCount < 300) maxHp = (GameManager.Instance.genMonsterCount / 8 + 1) * 3000f;
+                else if (GameManager.Instance.genMonsterCount < 350) maxHp = (GameManager.Instance.genMonsterCount / 8 + 1) * 5000f;
+                else if (GameManager.Instance.genMonsterCount < 400) maxHp = (GameManager.Instance.genMonsterCount / 8 + 1) * 8000f;
+                else maxHp = (GameManager.Instance.genMonsterCount / 8 + 1) * 10000f;
 
                 if (maxHp > 1e12f) maxHp = 1e12f;
 
-                def = (int)GameManager.Instance.genMonsterCount / 50 + 1;
+                def = GameManager.Instance.genMonsterCount / 50 + 1;
                 hp = maxHp;
                 gauge = 1f / maxHp;
                 stun = false;
@@ -219,7 +219,7 @@ public class Monster : MonoBehaviour
                 monsterWay = WayIndex.right;
                 BossData = GameManager.Instance.BossDataMgr.GetTemplate((ushort)MyObject.myChar.nowStage);
 
-                speed = (float)BossData.Speed * 0.1f;
+                speed = BossData.Speed * 0.1f;
                 maxHp = BossData.Hp;
                 def = BossData.Def;
                 hp = maxHp * (1-(MyObject.myChar.treasureLv[6] * 0.004f));
