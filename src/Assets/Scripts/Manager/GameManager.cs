@@ -1382,18 +1382,18 @@ public class GameManager : ManagerBase {
 
 	void SetSkillGauge(bool _first=false, bool _all=false){
 		if (_first) {
-			int cnt1=0;
-			int cnt2=0;
+			int genTimeUpCount=0;
+			int gaugeUpCount=0;
 			for (int i = 1; i < myChar.buildLv [0]; i++) {
 				if (i == 1 || i == 2 || i == 10 || i == 16 || i == 20) {
-					cnt2++;
+					gaugeUpCount++;
 				} else {
-					cnt1++;
+					genTimeUpCount++;
 				}
 			}
 
-			skillMaxCount = 3 + cnt2;
-			skillGenTime = 5 - (cnt1*0.1f);
+			skillMaxCount = 3 + gaugeUpCount;
+			skillGenTime = 5 - (genTimeUpCount*0.1f);
 
 			NowSkillGauge = new GameObject[skillMaxCount];
 			NowSkillGaugeImg = new Image[skillMaxCount];

@@ -364,7 +364,7 @@ public partial class LobbyManager : ManagerBase
         #region 교체 버튼을 눌렀을 때
         else if (_change)
         {
-            bool next;
+            bool isEmpty;
 
             if (myChar.nowBuildNum[selectSlotNum] == 0)
             {
@@ -374,7 +374,7 @@ public partial class LobbyManager : ManagerBase
                 BuildNameText[selectSlotNum].text = "-";
                 BuildChangeText.text = "교체";
 
-                next = true;
+                isEmpty = true;
             }
             else
             {
@@ -389,7 +389,7 @@ public partial class LobbyManager : ManagerBase
 
                 BuildChangeText.text = "빼기";
 
-                next = false;
+                isEmpty = false;
             }
 
             if (selectSlotNum == 1)
@@ -438,7 +438,7 @@ public partial class LobbyManager : ManagerBase
                 Destroy(nowBuild[selectSlotNum]);
             }
 
-            DrawBuild(selectSlotNum, next);
+            DrawBuild(selectSlotNum, isEmpty);
         }
         #endregion
 

@@ -12,18 +12,18 @@ public partial class LobbyManager : ManagerBase
     {
         UnitData = UnitDataMgr.GetTemplate((ushort)_num);
 
-        var getCardNum = myChar.GetUnitInfo(true, UnitData.Grade, UnitData.GradeNum);
-        if (getCardNum >= 20)
+        var unitLv = myChar.GetUnitInfo(true, UnitData.Grade, UnitData.GradeNum);
+        if (unitLv >= 20)
         {
             OnAlarm(44);
             return;
         }
-        if (myChar.money < UnitData.Grade * (getCardNum) * 200)
+        if (myChar.money < UnitData.Grade * (unitLv) * 200)
         {
             OnAlarm(26);
             return;
         }
-        if (myChar.GetUnitInfo(false, UnitData.Grade, UnitData.GradeNum) - 1 >= (7 - UnitData.Grade) * (getCardNum))
+        if (myChar.GetUnitInfo(false, UnitData.Grade, UnitData.GradeNum) - 1 >= (7 - UnitData.Grade) * (unitLv))
         {
             GachaPanel.SetActive(true);
             GachaPopupBox.SetActive(false);
@@ -32,38 +32,38 @@ public partial class LobbyManager : ManagerBase
             x1.SetActive(true);
             x10.SetActive(false);
 
-            myChar.money -= UnitData.Grade * (getCardNum) * 200;
+            myChar.money -= UnitData.Grade * (unitLv) * 200;
             myChar.SaveMoney();
             SetResourceUI();
 
             switch (UnitData.Grade)
             {
                 case 1:
-                    myChar.Grade1Count[UnitData.GradeNum - 1] -= (7 - UnitData.Grade) * (getCardNum);
+                    myChar.Grade1Count[UnitData.GradeNum - 1] -= (7 - UnitData.Grade) * (unitLv);
                     myChar.SaveGrade1Count(UnitData.GradeNum - 1);
                     break;
                 case 2:
-                    myChar.Grade2Count[UnitData.GradeNum - 1] -= (7 - UnitData.Grade) * (getCardNum);
+                    myChar.Grade2Count[UnitData.GradeNum - 1] -= (7 - UnitData.Grade) * (unitLv);
                     myChar.SaveGrade2Count(UnitData.GradeNum - 1);
                     break;
                 case 3:
-                    myChar.Grade3Count[UnitData.GradeNum - 1] -= (7 - UnitData.Grade) * (getCardNum);
+                    myChar.Grade3Count[UnitData.GradeNum - 1] -= (7 - UnitData.Grade) * (unitLv);
                     myChar.SaveGrade3Count(UnitData.GradeNum - 1);
                     break;
                 case 4:
-                    myChar.Grade4Count[UnitData.GradeNum - 1] -= (7 - UnitData.Grade) * (getCardNum);
+                    myChar.Grade4Count[UnitData.GradeNum - 1] -= (7 - UnitData.Grade) * (unitLv);
                     myChar.SaveGrade4Count(UnitData.GradeNum - 1);
                     break;
                 case 5:
-                    myChar.Grade5Count[UnitData.GradeNum - 1] -= (7 - UnitData.Grade) * (getCardNum);
+                    myChar.Grade5Count[UnitData.GradeNum - 1] -= (7 - UnitData.Grade) * (unitLv);
                     myChar.SaveGrade5Count(UnitData.GradeNum - 1);
                     break;
                 case 6:
-                    myChar.Grade6Count[UnitData.GradeNum - 1] -= (7 - UnitData.Grade) * (getCardNum);
+                    myChar.Grade6Count[UnitData.GradeNum - 1] -= (7 - UnitData.Grade) * (unitLv);
                     myChar.SaveGrade6Count(UnitData.GradeNum - 1);
                     break;
                 case 7:
-                    myChar.Grade7Count[UnitData.GradeNum - 1] -= (7 - UnitData.Grade) * (getCardNum);
+                    myChar.Grade7Count[UnitData.GradeNum - 1] -= (7 - UnitData.Grade) * (unitLv);
                     myChar.SaveGrade7Count(UnitData.GradeNum - 1);
                     break;
                 default:
@@ -71,15 +71,15 @@ public partial class LobbyManager : ManagerBase
             }
 
             LvUp(false, UnitData.Grade, UnitData.GradeNum - 1);
-            GachaDamageText.text = (UnitData.Damage + (UnitData.UpDamage * getCardNum)).ToString();
+            GachaDamageText.text = (UnitData.Damage + (UnitData.UpDamage * unitLv)).ToString();
             GachaText.text = UnitData.Name;
             GachaUpDamageText.text = UnitData.UpDamage.ToString();
-            if (myChar.lvUpAttackSpeed.Contains(getCardNum + 1))
+            if (myChar.lvUpAttackSpeed.Contains(unitLv + 1))
             {
                 tempUp = 0;
                 for (int i = 0; i < myChar.lvUpAttackSpeed.Count; i++)
                 {
-                    if (getCardNum + 1 >= myChar.lvUpAttackSpeed[i])
+                    if (unitLv + 1 >= myChar.lvUpAttackSpeed[i])
                     {
                         tempUp += 1;
                     }
@@ -89,12 +89,12 @@ public partial class LobbyManager : ManagerBase
                 GachaSecondText.text = tempUp.ToString();
                 GachaUpSecondText.text = "+1";
             }
-            else if (myChar.lvUpMoveSpeed.Contains(getCardNum + 1))
+            else if (myChar.lvUpMoveSpeed.Contains(unitLv + 1))
             {
                 tempUp = 0;
                 for (int i = 0; i < myChar.lvUpMoveSpeed.Count; i++)
                 {
-                    if (getCardNum + 1 >= myChar.lvUpMoveSpeed[i])
+                    if (unitLv + 1 >= myChar.lvUpMoveSpeed[i])
                     {
                         tempUp += 1;
                     }
@@ -108,35 +108,35 @@ public partial class LobbyManager : ManagerBase
             {
                 GachaSecondImage.gameObject.SetActive(false);
             }
-            if (getCardNum <= 5)
+            if (unitLv <= 5)
             {
                 GachaSecondSkillBox.SetActive(true);
                 SkillData = SkillDataMgr.GetTemplate((ushort)UnitData.Skill[0]);
                 if (UnitData.Skill[0] == 1007)
                 {
                     GachaSecondSkillImage.sprite = SkillIcon[UnitData.Skill[0] - 1001];
-                    GachaSkillText.text = (SkillData.Chance + SkillData.IncreaseChance * getCardNum) + "%";
+                    GachaSkillText.text = (SkillData.Chance + SkillData.IncreaseChance * unitLv) + "%";
                 }
                 else if (SkillData.Type == 1)
                 {
                     GachaSecondSkillImage.sprite = SkillIcon[UnitData.Skill[0] - 1001];
-                    GachaSkillText.text = (UnitData.SkillValue[0] * 0.1f + UnitData.SkillIncreaseValue[0] * 0.1f * getCardNum) + "감소";
+                    GachaSkillText.text = (UnitData.SkillValue[0] * 0.1f + UnitData.SkillIncreaseValue[0] * 0.1f * unitLv) + "감소";
                 }
                 else if (SkillData.Type == 3)
                 {
                     GachaSecondSkillImage.sprite = SkillIcon[UnitData.Skill[0] - 1001];
-                    GachaSkillText.text = (UnitData.SkillValue[0] * 0.1f + UnitData.SkillIncreaseValue[0] * 0.1f * getCardNum) + "초";
+                    GachaSkillText.text = (UnitData.SkillValue[0] * 0.1f + UnitData.SkillIncreaseValue[0] * 0.1f * unitLv) + "초";
                 }
                 else if (SkillData.Type == 6)
                 {
                     GachaSecondSkillImage.sprite = SkillIcon[UnitData.Skill[0] - 1001];
-                    GachaSkillText.text = (UnitData.SkillValue[0] + UnitData.SkillIncreaseValue[0] * 0.1f * getCardNum) + " 관통";
+                    GachaSkillText.text = (UnitData.SkillValue[0] + UnitData.SkillIncreaseValue[0] * 0.1f * unitLv) + " 관통";
                 }
                 else
                 {
                     SkillData = SkillDataMgr.GetTemplate((ushort)UnitData.Skill[0]);
                     GachaSecondSkillImage.sprite = SkillIcon[UnitData.Skill[0] - 1001];
-                    GachaSkillText.text = (UnitData.SkillValue[0] + UnitData.SkillIncreaseValue[0] * getCardNum) + "%";
+                    GachaSkillText.text = (UnitData.SkillValue[0] + UnitData.SkillIncreaseValue[0] * unitLv) + "%";
                 }
             }
             else
