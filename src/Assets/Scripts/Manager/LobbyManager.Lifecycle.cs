@@ -6,14 +6,14 @@ using DG.Tweening;
 public partial class LobbyManager : ManagerBase {
 	protected override void Awake() {
         base.Awake();
-        tempUnit = new GameObject[10];
+        tempUnit = new GameObject[myChar.nowAttackerNum.Length];
         // 핸드폰 해상도
         Screen.SetResolution(720, 1280, true);
 		BuildImage = Resources.LoadAll<Sprite> ("02_Image/07_Build");
 
 		// 로비매니저 인스턴스 지정
 		_instance = this;
-		nowBuild = new GameObject[4];
+		nowBuild = new GameObject[myChar.nowBuildNum.Length];
 		UnitSlot = new GameObject[20];
 		UnitSlotSctipt = new UnitPrefab[20];
 		UnitMixSlot = new GameObject[20];

@@ -343,31 +343,31 @@ public partial class LobbyManager : ManagerBase
         switch (_pGameObject.name)
         {
             case "humanatk_btn":
-                Upgrade(0, 0, 500);
+                Upgrade(0, 0, myChar.upgradeCost[0]);
                 break;
             case "humancri_btn":
-                Upgrade(0, 1, 1000);
+                Upgrade(0, 1, myChar.upgradeCost[1]);
                 break;
             case "humanspeed_btn":
-                Upgrade(0, 2, 2000);
+                Upgrade(0, 2, myChar.upgradeCost[2]);
                 break;
             case "elfatk_btn":
-                Upgrade(1, 0, 500);
+                Upgrade(1, 0, myChar.upgradeCost[0]);
                 break;
             case "elfcri_btn":
-                Upgrade(1, 1, 1000);
+                Upgrade(1, 1, myChar.upgradeCost[1]);
                 break;
             case "elfspeed_btn":
-                Upgrade(1, 2, 2000);
+                Upgrade(1, 2, myChar.upgradeCost[2]);
                 break;
             case "orcatk_btn":
-                Upgrade(2, 0, 500);
+                Upgrade(2, 0, myChar.upgradeCost[0]);
                 break;
             case "orccri_btn":
-                Upgrade(2, 1, 1000);
+                Upgrade(2, 1, myChar.upgradeCost[1]);
                 break;
             case "orcspeed_btn":
-                Upgrade(2, 2, 2000);
+                Upgrade(2, 2, myChar.upgradeCost[2]);
                 break;
             default:
                 break;

@@ -104,7 +104,7 @@ public class ManagerBase : MonoBehaviour
         BannerAd = GameObject.Find("bannerad");
         Bottom = GameObject.Find("Bottom");
         
-        dungeonTime = new float[15];
+        dungeonTime = new float[myChar.dungeonTime.Length];
 
         //각종 매니저 로드
         OnLoadUnitTemplateMgr();
