@@ -296,13 +296,13 @@ public class GameManager : ManagerBase {
 				Tutorial1.SetActive (true);
 				TutorialNextButton.SetActive (false);
 				Tutorial2.SetActive (false);
-				TutorialInfoText.text = TutorialInfoText.text = "원하는 캐릭터를 눌러보세요.";
+				TutorialInfoText.text = "원하는 캐릭터를 눌러보세요.";
 				break;
 			case 2:
-				TutorialInfoText.text = TutorialInfoText.text = "캐릭터의 사정거리가 표시되고 일정시간후 케릭터의 선택이 해제됩니다. 이동하고 싶으신 위치를 눌러보세요";
+				TutorialInfoText.text = "캐릭터의 사정거리가 표시되고 일정시간후 케릭터의 선택이 해제됩니다. 이동하고 싶으신 위치를 눌러보세요";
 				break;
 			case 3:
-				TutorialInfoText.text = TutorialInfoText.text = "이런 방식으로 케릭터를 이동 시킬수 있습니다.";
+				TutorialInfoText.text = "이런 방식으로 케릭터를 이동 시킬수 있습니다.";
 				TutorialNextButton.SetActive (true);
 				break;
 			case 4:

@@ -402,8 +402,6 @@ public partial class LobbyManager : ManagerBase {
     float[] slowValue = new float[3];
 
     #region 전달 값
-    static Dictionary<string, int> ie;
-    static Dictionary<string, int> ig;
     private static LobbyManager _instance;
 
     private LobbyManager() { }
